@@ -1,0 +1,137 @@
+using UnityEngine;
+
+/// <summary>
+/// One animated part. timeLine has one row per frame and the 7 columns described at its allocation.
+/// Rows are shown only for frames from startIndex up to, but not including, startIndex + duration.
+/// </summary>
+public class csScriptSprite : MonoBehaviour
+{
+	public float[] clipPos = new float[4];
+	public int[] anchorPos = new int[2];
+	public float[] basePos = new float[2];
+
+	public string nodeName;
+	public string spriteName;
+	public string collectionName;
+	public int startIndex;
+	public int duration;
+
+	public float[,] timeLine;
+	
+	tk2dSprite sprite;
+	
+	int before_frame = 0;
+	float before_alpha = 0;
+
+	Vector3 position;
+
+	public void setSprite()
+	{	
+		gameObject.name = spriteName;
+		// -1 forces the first setFrame to apply, and 255 matches full alpha, so no alpha write
+		// happens until it changes.
+		before_frame = -1;
+		before_alpha = 255;
+
+		csCommonData cs = Singleton<csCommonData>.Instance;
+		tk2dSpriteCollectionData temp_collection = cs.getCollection(collectionName);
+		if(anchorPos[0] == 0 && anchorPos[1] == 0)
+			spriteName = spriteName+"_lt";
+
+		sprite = transform.GetComponent<tk2dSprite>();
+
+		sprite.SetSprite(temp_collection, spriteName);
+		sprite.MakePixelPerfect();		
+	}
+
+	public void changeTexture()
+	{
+		csCommonData cs = Singleton<csCommonData>.Instance;
+		tk2dSpriteCollectionData temp_collection = cs.getCollection(collectionName);
+		sprite.SetSprite(temp_collection, spriteName);
+		sprite.MakePixelPerfect();
+	}
+
+	public void setAlpha(float alpha_value)
+	{
+		Color color_temp = sprite.color;
+		color_temp.a = alpha_value;
+		sprite.color = color_temp;
+	}
+
+	public void setColor(Color color)
+	{
+		sprite.color = color;
+	}
+	
+	/// <summary>
+	/// Frames without a key copy the frame before them, so every row in the visible range holds
+	/// values. Requires startIndex + duration &lt;= the timeline length.
+	/// </summary>
+	public void setEmptyTimeLine(float z)
+	{
+		int index_max = startIndex + duration;
+
+		int before_index =0;
+		for(int i=startIndex; i<index_max; i++)
+		{
+			if(timeLine[i,0] == 1)
+			{
+				before_index = i;
+			}
+			else
+			{
+				for(int j=0; j<7; j++)
+				{
+					timeLine[i,j] = timeLine[before_index,j];
+				}
+				before_index = i;
+			}
+		}
+
+		position = new Vector3(basePos[0], basePos[1], z);
+	}
+
+	public void setFrame(int frame)
+	{
+		// Repeated calls for the same frame, such as the clamped last frame at the end of a run,
+		// do nothing.
+		if(before_frame == frame)
+		{
+			return;
+		}
+
+		before_frame = frame;
+
+		if(frame < startIndex ||
+			frame >= startIndex + duration)
+		{
+			gameObject.active = false;		
+		}
+		else
+		{
+			// before_frame is already updated, so an unkeyed frame is not tried again until the
+			// frame changes.
+			if(timeLine[frame,0] == 0) return;
+
+			gameObject.active = true;
+			
+			position.x = basePos[0] + anchorPos[0] + timeLine[frame,1];
+			// The file's y axis runs opposite to Unity's, so y is negated.
+			position.y = -(basePos[1] + anchorPos[1] + timeLine[frame,2]);
+			gameObject.transform.localPosition = position;
+			gameObject.transform.localRotation = Quaternion.Euler(0,0,timeLine[frame, 3]);
+			
+			if(timeLine[frame,4] != 1.0f || timeLine[frame,5] != 1.0f)
+			{
+				gameObject.transform.localScale = new Vector3(timeLine[frame,4], timeLine[frame,5], 1);
+   			}
+			if(timeLine[frame,6] != before_alpha)
+			{
+				// Alpha is stored from 0 to 255. For example, 128 becomes about 0.502.
+				setAlpha(timeLine[frame,6]/255);
+				before_alpha = timeLine[frame,6];
+   			}
+		}
+	}
+}
