@@ -63,7 +63,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
     {
         if (current == null) return;
         clipTime += Time.deltaTime;
-        if (clipTime < current.length) return;
+        if (clipTime + 1e-4f < current.length) return;
         if (current.loop) { clipTime -= current.length; return; }
         var ended = current;
         current = null;

@@ -36,9 +36,11 @@ public abstract class UITweener : MonoBehaviour
     void Update()
     {
         if (factor == (direction > 0 ? 0f : 1f)) Begin();
-        factor = duration > 0 ? Mathf.Clamp01(factor + direction * Time.realDeltaTime / duration) : (direction > 0 ? 1f : 0f);
+        float end = direction > 0 ? 1f : 0f;
+        factor = duration > 0 ? Mathf.Clamp01(factor + direction * Time.realDeltaTime / duration) : end;
+        if (Mathf.Abs(factor - end) < 1e-4f) factor = end;
         Sample(factor);
-        if (factor == (direction > 0 ? 1f : 0f))
+        if (factor == end)
         {
             enabled = false;
             if (onFinished != null) onFinished(this);

@@ -75,7 +75,7 @@ namespace UnityEngine
                 foreach (var b in behaviours.ToList())
                     if (Runs(b)) Call(b, "Update", null, false);
                 foreach (var co in coroutines.ToList())
-                    if (!co.finished && co.endOfFrame < 0 && (co.resumeTime >= 0 ? Time.time >= co.resumeTime : frameCount >= co.resumeFrame))
+                    if (!co.finished && co.endOfFrame < 0 && (co.resumeTime >= 0 ? Time.time + 1e-4f >= co.resumeTime : frameCount >= co.resumeFrame))
                         Step(co);
                 foreach (var op in asyncLoads.ToList()) Progress(op);
                 RunStarts();
@@ -106,14 +106,23 @@ namespace UnityEngine
         /// <summary>Runs frames until seconds of game time have passed.</summary>
         public static void Run(float seconds, float dt = 1f / 30f)
         {
-            for (float t = 0; t < seconds - 1e-4f; t += dt) Frame(dt);
+            for (int n = (int)Math.Ceiling(seconds / dt - 1e-3); n > 0; n--) Frame(dt);
+        }
+
+        /// <summary>Ends the program's run: every live behaviour gets OnApplicationQuit.</summary>
+        public static void Quit()
+        {
+            foreach (var c in LiveComponents().OfType<MonoBehaviour>().ToList()) Call(c, "OnApplicationQuit", null, false);
         }
 
         /// <summary>Forgets every object, scene, prefab, saved pref and clock, for a fresh test.</summary>
         public static void Reset()
         {
-            foreach (var go in objects.ToList()) go.destroyed = true;
-            foreach (var c in behaviours) c.destroyed = true;
+            foreach (var go in objects.Concat(prefabs.Values.SelectMany(Subtree)).ToList())
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
             objects.Clear(); behaviours.Clear(); awaitingStart.Clear(); awoken.Clear(); coroutines.Clear();
             toDestroy.Clear(); levelsToLoad.Clear(); asyncLoads.Clear(); scenes.Clear(); prefabs.Clear();
             LoadedScenes.Clear();
@@ -124,6 +133,8 @@ namespace UnityEngine
             PlayerPrefs.values.Clear();
             AudioSource.played.Clear();
             iPhoneUtils.played.Clear();
+            Store.Requests.Clear();
+            Store.AnswerPaidForTest(false);
         }
 
         // ---- objects and components ----
@@ -193,8 +204,9 @@ namespace UnityEngine
                 if (now == before[i]) continue;
                 foreach (var c in tree[i].components.OfType<Behaviour>().ToList())
                 {
+                    if (building != null && building.Contains(c)) continue;
                     if (now && awoken.Add(c)) Call(c, "Awake", null, false);
-                    if (!c.enabled || c.destroyed) continue;
+                    if (!c.enabled || c.destroyed || !awoken.Contains(c)) continue;
                     if (now) Call(c, "OnEnable", null, false);
                     else { StopCoroutines(c as MonoBehaviour, null); Call(c, "OnDisable", null, false); }
                 }
@@ -225,7 +237,13 @@ namespace UnityEngine
         {
             var m = FindMethod(c.GetType(), name);
             if (m == null) return false;
-            var args = m.GetParameters().Length == 0 ? null : new[] { withArg ? arg : null };
+            var parameters = m.GetParameters();
+            if (withArg && arg != null && parameters.Length == 1 && !parameters[0].ParameterType.IsInstanceOfType(arg))
+            {
+                Debug.LogError("Failed to call function " + name + " of class " + c.GetType().Name + ": it does not take a " + arg.GetType().Name);
+                return true;
+            }
+            var args = parameters.Length == 0 ? null : new[] { withArg ? arg : null };
             object result;
             try { result = m.Invoke(c, args); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
