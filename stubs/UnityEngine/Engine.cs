@@ -221,15 +221,17 @@ namespace UnityEngine
 
         // ---- messages ----
 
+        static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+
+        /// <summary>The most derived method of that name with at most one parameter, of any access.</summary>
         internal static MethodInfo FindMethod(Type type, string name)
         {
-            for (var t = type; t != null && t != typeof(Object); t = t.BaseType)
-            {
-                var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+            var key = new KeyValuePair<Type, string>(type, name);
+            if (methods.TryGetValue(key, out var found)) return found;
+            for (var t = type; t != null && t != typeof(Object) && found == null; t = t.BaseType)
+                found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
-                if (m != null) return m;
-            }
-            return null;
+            return methods[key] = found;
         }
 
         /// <summary>Calls a message on a component by name; a coroutine it returns is started.</summary>
