@@ -14,7 +14,7 @@ namespace UnityEngine
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> behaviours = new List<Component>();
         static readonly List<Component> awaitingStart = new List<Component>();
-        static readonly HashSet<Component> awoken = new HashSet<Component>();
+        static readonly HashSet<Component> awoken = new HashSet<Component>(ReferenceEqualityComparer.Instance);
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly List<KeyValuePair<string, bool>> levelsToLoad = new List<KeyValuePair<string, bool>>();
@@ -301,7 +301,7 @@ namespace UnityEngine
 
         internal static void DestroyLater(Object o)
         {
-            if (!ReferenceEquals(o, null) && !toDestroy.Contains(o)) toDestroy.Add(o);
+            if (!ReferenceEquals(o, null) && !toDestroy.Any(x => ReferenceEquals(x, o))) toDestroy.Add(o);
         }
 
         internal static void DestroyNow(Object o)
@@ -312,13 +312,19 @@ namespace UnityEngine
                 var tree = Subtree(go).ToList();
                 foreach (var g in tree)
                     foreach (var c in g.components.ToList()) RemoveComponent(c);
-                foreach (var g in tree) { g.destroyed = true; objects.Remove(g); }
                 go.transform.parentValue?.children.Remove(go.transform);
+                foreach (var g in tree)
+                {
+                    objects.Remove(g);
+                    g.destroyed = true;
+                    foreach (var c in g.components) c.destroyed = true;
+                }
             }
             else if (o is Component c)
             {
                 RemoveComponent(c);
                 c.gameObject.components.Remove(c);
+                c.destroyed = true;
             }
             else o.destroyed = true;
         }
@@ -331,7 +337,6 @@ namespace UnityEngine
                 Call(c, "OnDisable", null, false);
             }
             if (c is MonoBehaviour mb) StopCoroutines(mb, null);
-            c.destroyed = true;
             behaviours.Remove(c);
             awaitingStart.Remove(c);
             awoken.Remove(c);
