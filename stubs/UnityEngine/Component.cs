@@ -29,7 +29,6 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>()
         {
-            if (!gameObject.activeInHierarchy) return default(T);
             foreach (var g in Engine.Subtree(gameObject))
                 if (g.activeInHierarchy)
                     foreach (var c in g.components)

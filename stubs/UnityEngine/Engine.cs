@@ -145,9 +145,10 @@ namespace UnityEngine
             if (!buildingAsset) objects.Add(go);
         }
 
-        internal static IEnumerable<GameObject> LiveObjects() { return objects.Where(g => !g.destroyed).ToList(); }
+        /// <summary>The scene's objects: destroying one takes it out of the list.</summary>
+        internal static IEnumerable<GameObject> LiveObjects() { return objects; }
 
-        internal static IEnumerable<Component> LiveComponents() { return LiveObjects().SelectMany(g => g.components).ToList(); }
+        internal static IEnumerable<Component> LiveComponents() { return objects.SelectMany(g => g.components); }
 
         internal static IEnumerable<GameObject> Subtree(GameObject go)
         {

@@ -103,18 +103,16 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (activeSelfValue == value) return;
-            var tree = Engine.Subtree(this).ToList();
-            var before = tree.Select(g => g.activeInHierarchy).ToList();
-            activeSelfValue = value;
-            Engine.ActivationChanged(tree, before);
+            if (activeSelfValue != value) SetActive(value, false);
         }
 
-        public void SetActiveRecursively(bool value)
+        public void SetActiveRecursively(bool value) { SetActive(value, true); }
+
+        void SetActive(bool value, bool recursively)
         {
             var tree = Engine.Subtree(this).ToList();
             var before = tree.Select(g => g.activeInHierarchy).ToList();
-            foreach (var g in tree) g.activeSelfValue = value;
+            foreach (var g in recursively ? tree : tree.Take(1)) g.activeSelfValue = value;
             Engine.ActivationChanged(tree, before);
         }
 
