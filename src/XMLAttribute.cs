@@ -45,7 +45,7 @@ public class XMLText : IXMLNode
 	}
 	
 	public	string					value	{	get{ return valueString;} set{ valueString = value;}}
-	public	XMLNodeType				type	{	get{ return XMLNodeType.Text;}}
+	public	XMLNodeType				type	{	get{ return XMLNodeType.TEXT;}}
 	public	IXMLNode				Parent	{	get{ return this.parentNode;}}
 	/// <summary>
 	/// A text node has no children: each get returns a fresh empty list and set does nothing, so

@@ -129,7 +129,7 @@ public class csGsScriptExData : MonoBehaviour
 		m_fTimePerFrame = 1f / (float)m_iFPS;
 	}
 	
-	public void startAni(bool isLoop, bool isDelete)
+	public void startAni(bool isLoop, bool isDelete = false)
 	{
 		m_bIsLoop = isLoop;
 		m_bEndDestroy = isDelete;

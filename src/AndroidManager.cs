@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AndroidManager : Singleton<AndroidManager>
+{
+	public void InAppPurchase(string key, csPopup popup) {}
+}

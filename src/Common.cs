@@ -1,0 +1,4 @@
+public class Common
+{
+	public static string[] sndEffFileName;
+}

@@ -1,0 +1,6 @@
+public class GiftItemData
+{
+	public string sendUser;
+	public int itemIndex;
+	public int itemCount;
+}

@@ -1,0 +1,5 @@
+public class NotPlayFriendData
+{
+	public string userID;
+	public bool isInvite;
+}

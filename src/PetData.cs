@@ -1,0 +1,7 @@
+[System.Serializable]
+public class PetData
+{
+	public bool isGain;
+	public int[] effKind;
+	public int[] effValue;
+}

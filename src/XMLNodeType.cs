@@ -1,0 +1,5 @@
+public enum XMLNodeType
+{
+	TEXT = 0,
+	ELEMENT,
+}

@@ -1,0 +1,5 @@
+public class XMLParser
+{
+	public XMLParser(string xml) {}
+	public XMLElement Parse() { return null; }
+}

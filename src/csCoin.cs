@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class csCoin : MonoBehaviour
+{
+	public void initCoin(bool isActive) {}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class csHero : MonoBehaviour
+{
+	public csGameManager.MOVEDIR heroDir = csGameManager.MOVEDIR.RIGHT;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class csSausage : MonoBehaviour
+{
+	public void initSausage(bool isActive) {}
+}

@@ -1,0 +1,6 @@
+public enum eSOUND_LIST
+{
+	SOUND_DOOR = 23,
+	SOUND_RESULT = 24,
+	SOUND_RECORD = 25,
+}
