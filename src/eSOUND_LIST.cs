@@ -1,6 +1,10 @@
+/// <summary>
+/// Effect sound ids, indexes into Common.sndEffFileName (the same list as csCommonData.SOUND_ID).
+/// </summary>
 public enum eSOUND_LIST
 {
-	SOUND_DOOR = 23,
+	// The loading screen's doors (csLoading) play the same sound, as id 6.
+	SOUND_DOOR = 6,
 	SOUND_RESULT = 24,
 	SOUND_RECORD = 25,
 }
