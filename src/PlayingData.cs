@@ -26,4 +26,12 @@ public class PlayingData
 	// Monsters killed, counted by csUIMgr.countingKillMon; shielded ones are also counted apart.
 	public static int killMonCount;
 	public static int killGuardMonCount;
+	// The other daily mission counts of the run (csCommonData.missionCheck). The hero's climb,
+	// which is not among these scripts, counts them.
+	public static int eggCount;
+	public static int notHitCount;
+	public static int comboCount;
+	public static int comboFloorCount;
+	public static int changeDirCount;
+	public static int maxComboCount;
 }

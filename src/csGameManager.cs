@@ -49,6 +49,12 @@ public class csGameManager : MonoBehaviour
 		PlayingData.LaserAvoidCount = 0;
 		PlayingData.killMonCount = 0;
 		PlayingData.killGuardMonCount = 0;
+		PlayingData.eggCount = 0;
+		PlayingData.notHitCount = 0;
+		PlayingData.comboCount = 0;
+		PlayingData.comboFloorCount = 0;
+		PlayingData.changeDirCount = 0;
+		PlayingData.maxComboCount = 0;
 
 		sd_item_off = new ScriptData();
 		sd_item_off.loadScript("gs/effect/item_off");

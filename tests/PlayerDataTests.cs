@@ -5,6 +5,9 @@ using Xunit;
 /// <summary>J5 Player data: csSaveUserData's PlayerPrefs keys, and MyData saved whole by UserData.</summary>
 public class PlayerDataTests : HostTest
 {
+	// A day's missions that have not run out, so the next start keeps them.
+	static readonly DateTime missionEnd = DateTime.Today.AddDays(7);
+
 	static MyData ChangedPlayer()
 	{
 		MyData data = new MyData();
@@ -12,7 +15,7 @@ public class PlayerDataTests : HostTest
 		data.selectedRelay = 2;
 		data.hero_gain[3] = true;
 		data.menuOption[0] = false;
-		data.missionData.missionEndTime = new DateTime(2014, 5, 6, 7, 8, 9);
+		data.missionData.missionEndTime = missionEnd;
 		data.missionData.missionCompletCount[1] = 42;
 		data.achievementsData[29].isComplete = true;
 		data.petData[23].isGain = true;
@@ -31,7 +34,7 @@ public class PlayerDataTests : HostTest
 		Assert.Equal(2, read.selectedRelay);
 		Assert.Equal(new[] { true, false, false, true }, read.hero_gain);
 		Assert.Equal(new[] { false, true, true }, read.menuOption);
-		Assert.Equal(new DateTime(2014, 5, 6, 7, 8, 9), read.missionData.missionEndTime);
+		Assert.Equal(missionEnd, read.missionData.missionEndTime);
 		Assert.Equal(new[] { 0, 42, 0 }, read.missionData.missionCompletCount);
 		Assert.True(read.achievementsData[29].isComplete);
 		Assert.False(read.achievementsData[28].isComplete);
