@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Level-up confirm popup. It must be a direct child of SelHeroPanel.
+/// Level-up confirm popup. It must be a direct child of the hero panel that opens it (SelHeroPanel or csSelHeroPanel).
 /// </summary>
 public class csIsLevelUpPanel : MonoBehaviour {
 
@@ -80,7 +80,7 @@ public class csIsLevelUpPanel : MonoBehaviour {
  	public void endScale(){
 		if(!m_bIsOpenScale){
 			if(m_bIsPressLvup){
-				transform.parent.GetComponent<SelHeroPanel>().heroLevelUpOk();
+				transform.parent.gameObject.SendMessage("heroLevelUpOk");
 			}
 			Destroy(gameObject);
 		}
@@ -94,15 +94,15 @@ public class csIsLevelUpPanel : MonoBehaviour {
 		// Buying starts the level up, closes the popup and then takes the coins. heroLevelUpOk
 		// runs later, once the close tween ends.
 		if(Singleton<csCommonData>.Instance.myData.coinCount >= m_iPrice){
-			SelHeroPanel menuPanel = transform.parent.GetComponent<SelHeroPanel>();
-			menuPanel.heroLevelUp();
+			csMainMenu menuMgr = GameObject.FindGameObjectWithTag("MAIN_MENU").GetComponent<csMainMenu>();
+			transform.parent.gameObject.SendMessage("heroLevelUp");
 			m_bIsPressLvup = true;
 			StartCoroutine(startClose());
-			menuPanel.menuMgr.updateCoin(-m_iPrice);
+			menuMgr.updateCoin(-m_iPrice);
 		}
 		else{
 			Singleton<csCommonData>.Instance.Popup_currentStr = Singleton<csCommonData>.Instance.StringValue["noCoin"];
-			Singleton<csCommonData>.Instance.makePopup(csCommonData.POPUP_ID.POPID_NOCOIN,transform.parent.GetComponent<SelHeroPanel>().menuMgr.panel_popup);
+			Singleton<csCommonData>.Instance.makePopup(csCommonData.POPUP_ID.POPID_NOCOIN,GameObject.FindGameObjectWithTag("MAIN_MENU").GetComponent<csMainMenu>().panel_popup);
 		}
 	}
 }

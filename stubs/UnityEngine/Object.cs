@@ -135,6 +135,8 @@ namespace UnityEngine
 
         public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
