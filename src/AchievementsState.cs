@@ -1,4 +1,3 @@
-// Not named AchievementsData, to avoid clashing with the csCommonData.AchievementsData field.
 /// <summary>
 /// The saved state of one achievement; its definition is csCommonData.AchievementsData at the same
 /// index.

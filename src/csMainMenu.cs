@@ -43,6 +43,7 @@ public class csMainMenu : MonoBehaviour
 	// grid_rank, whose children are the rows.
 	public GameObject obj_heroCos;
 	public UILabel label_heroCosName;
+	public csMenuHero heroCos_hero;
 
 	// Index of the ranking row being made; RankingItem.addItemRaking reads it.
 	public int makeNumber;
@@ -198,7 +199,6 @@ public class csMainMenu : MonoBehaviour
 		}
 
 		commonData.GiftData.RemoveAt(index);
-		commonData.GiftCount--;
 
 		msgPanel.updateList();
 	}
@@ -281,8 +281,8 @@ public class csMainMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A row's hero button: the board opens at posY (the button's height in the list's space) for
-	/// that row's player; the same button again closes it.
+	/// A row's hero button: the board opens at posY (the button's height in the list's space) with
+	/// that row's player and hero in costume; the same button again closes it.
 	/// </summary>
 	public void viewHeroCos(int index, float posY) {
 		Singleton<csCommonData>.Instance.playSound(1);
@@ -297,8 +297,12 @@ public class csMainMenu : MonoBehaviour
 		Vector3 pos = obj_heroCos.transform.localPosition;
 		pos.y = posY;
 		obj_heroCos.transform.localPosition = pos;
-		label_heroCosName.text = commonData.RankList[index].userName;
+		RankData rank = commonData.RankList[index];
+		label_heroCosName.text = rank.userName;
 		obj_heroCos.SetActive(true);
+		// The preview loads its animation once; later players only change its costume.
+		heroCos_hero.initHero(rank.heroNum, rank.hatNum, rank.bodyNum, rank.mantoNum, rank.legNum);
+		heroCos_hero.hero_run.changeHeroCos(rank.heroNum, rank.hatNum, rank.bodyNum, rank.mantoNum, rank.legNum);
 	}
 
 	//////////////////////////////////////////////////////////
