@@ -118,7 +118,6 @@ public class csMainMenu : MonoBehaviour
 	}
 
 	void openInappPanel(csInappPanel.type panelType) {
-		Singleton<csCommonData>.Instance.playSound(1);
 		GameObject obj = makePanel("Prefabs/UI_MENU/menupanel/pfInappPanel");
 		obj.transform.GetComponent<csInappPanel>().initMsgPanel(this, panelType);
 	}
@@ -128,9 +127,11 @@ public class csMainMenu : MonoBehaviour
 	//////////////////////////////////////////////////////////
 
 	/// <summary>
-	/// Makes a panel from its prefab under panel_popup, keeping the prefab's own position.
+	/// Makes a panel from its prefab under panel_popup, keeping the prefab's own position, with the
+	/// button sound.
 	/// </summary>
 	GameObject makePanel(string path) {
+		Singleton<csCommonData>.Instance.playSound(1);
 		GameObject obj = (GameObject)Instantiate(Resources.Load(path));
 		Vector3 pos = obj.transform.localPosition;
 		obj.transform.parent = panel_popup.transform;
@@ -144,7 +145,6 @@ public class csMainMenu : MonoBehaviour
 	/// restoreBg, and the scroll mask takes touches again until they switch its collider off.
 	/// </summary>
 	GameObject makeCoverPanel(string path) {
-		Singleton<csCommonData>.Instance.playSound(1);
 		obj_bg.SetActive(false);
 		GameObject.FindGameObjectWithTag("UI_MASK_SCROLL").collider.enabled = true;
 		return makePanel(path);
@@ -177,7 +177,6 @@ public class csMainMenu : MonoBehaviour
 	}
 
 	public void OnClickMsg() {
-		Singleton<csCommonData>.Instance.playSound(1);
 		GameObject obj = makePanel("Prefabs/UI_MENU/menupanel/pfMsgPanel");
 		msgPanel = obj.transform.GetComponent<csMsgPanel>();
 		msgPanel.initMsgPanel(this);
@@ -204,25 +203,21 @@ public class csMainMenu : MonoBehaviour
 	}
 
 	public void OnClickTrophy() {
-		Singleton<csCommonData>.Instance.playSound(1);
 		GameObject obj = makePanel("Prefabs/UI_MENU/menupanel/pfTrophyPanel");
 		obj.transform.GetComponent<csTrophyPanel>().initMsgPanel(this);
 	}
 
 	public void OnClickOption() {
-		Singleton<csCommonData>.Instance.playSound(1);
 		GameObject obj = makePanel("Prefabs/UI_MENU/menupanel/pfOptionPanel");
 		obj.transform.GetComponent<csOptionPanel>().initMsgPanel(this);
 	}
 
 	public void OnClickInvite() {
-		Singleton<csCommonData>.Instance.playSound(1);
 		GameObject obj = makePanel("Prefabs/UI_MENU/menupanel/pfInvitePanel");
 		obj.transform.GetComponent<csInvitePanel>().initPanel(this);
 	}
 
 	public void OnClickPpop() {
-		Singleton<csCommonData>.Instance.playSound(1);
 		GameObject obj = makePanel("Prefabs/UI_MENU/menupanel/pfPpopPanel");
 		obj.transform.GetComponent<csPpopPanel>().initPpopPanel();
 	}
