@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,17 @@ public abstract class HostTest : IDisposable
 		Engine.Reset();
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Application.persistentDataPath);
+	}
+
+	/// <summary>Registers a prefab under its Resources path: an object named after the path's last part with the given components.</summary>
+	protected static GameObject Prefab(string path, params Type[] components)
+	{
+		return Engine.RegisterPrefab(path, () =>
+		{
+			var g = new GameObject(path.Split('/').Last());
+			foreach (var type in components) g.AddComponent(type);
+			return g;
+		});
 	}
 
 	public void Dispose()

@@ -6,18 +6,13 @@ using Xunit;
 /// <summary>J6: pools and map data.</summary>
 public class PoolAndMapTests : HostTest
 {
-	static GameObject Prefab<T>(string path) where T : Component
-	{
-		return Engine.RegisterPrefab(path, () => { var g = new GameObject(path.Split('/').Last()); g.AddComponent<T>(); return g; });
-	}
-
 	static List<GameObject> InUse(MemoryPool pool) { return pool.Cast<GameObject>().ToList(); }
 
 	[Fact]
 	public void ItemPattern_lays_six_items_from_its_pool_and_returns_them_on_disable()
 	{
-		Prefab<csSausage>("Prefabs/sausage/pfSausage");
-		Prefab<csCoin>("Prefabs/sausage/pfCoin");
+		Prefab("Prefabs/sausage/pfSausage", typeof(csSausage));
+		Prefab("Prefabs/sausage/pfCoin", typeof(csCoin));
 		var pattern = new GameObject("pattern").AddComponent<ItemPattern>();
 
 		pattern.InitItemPattern(1);
@@ -43,7 +38,7 @@ public class PoolAndMapTests : HostTest
 	[Fact]
 	public void MemoryPool_is_fixed_size_and_takes_items_back()
 	{
-		var prefab = Prefab<csCoin>("coin");
+		var prefab = Prefab("coin", typeof(csCoin));
 		var pool = new MemoryPool();
 		pool.Create(prefab, 2);
 
@@ -70,7 +65,7 @@ public class PoolAndMapTests : HostTest
 	public void MemoryPool_dispose_destroys_items_in_use_too()
 	{
 		var pool = new MemoryPool();
-		pool.Create(Prefab<csCoin>("coin"), 2);
+		pool.Create(Prefab("coin", typeof(csCoin)), 2);
 		var a = pool.NewItem();
 
 		pool.Dispose();
