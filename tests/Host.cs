@@ -28,6 +28,56 @@ public abstract class HostTest : IDisposable
 		});
 	}
 
+	/// <summary>Registers a prefab under its Resources path, built by build.</summary>
+	protected static GameObject Prefab(string path, Func<GameObject> build)
+	{
+		return Engine.RegisterPrefab(path, build);
+	}
+
+	/// <summary>A new child object of parent named name, with a T on it.</summary>
+	protected static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		return Scenes.Child<T>(parent, name);
+	}
+
+	/// <summary>The example's scenes and prefabs registered, and its menu scene loaded and started.</summary>
+	protected static csMainMenu Menu()
+	{
+		Scenes.Register();
+		Application.LoadLevel("menuScene");
+		Engine.Frame();
+		Engine.Frame();
+		return (csMainMenu)UnityEngine.Object.FindObjectOfType(typeof(csMainMenu));
+	}
+
+	/// <summary>Registers Prefabs/popup/pfPopup: csPopup and its csGsScript2, the icons, the dimming sprite and the csPopupBoard with its three buttons and text.</summary>
+	protected static void PopupPrefab()
+	{
+		Prefab("Prefabs/popup/pfPopup", () =>
+		{
+			var popup = new GameObject("pfPopup").AddComponent<csPopup>();
+			popup.gameObject.AddComponent<csGsScript2>();
+			popup.sprite_icon0 = Child<UISprite>(popup.gameObject, "icon0");
+			popup.sprite_icon1 = Child<UISprite>(popup.gameObject, "icon1");
+			popup.sprite_off = Child<UISprite>(popup.gameObject, "off");
+			var board = Child<csPopupBoard>(popup.gameObject, "board");
+			popup.board = board.gameObject;
+			board.buttonYes = Child<UIImageButton>(board.gameObject, "buttonYes");
+			board.buttonNo = Child<UIImageButton>(board.gameObject, "buttonNo");
+			board.buttonOk = Child<UIImageButton>(board.gameObject, "buttonOk");
+			board.label_contents = Child<UILabel>(board.gameObject, "label_contents");
+			return popup.gameObject;
+		});
+	}
+
+	/// <summary>The popups under the POPUP_PANEL panel.</summary>
+	protected static csPopup[] Popups()
+	{
+		return Enumerable.Range(0, GameObject.FindGameObjectWithTag("POPUP_PANEL").transform.childCount)
+			.Select(i => GameObject.FindGameObjectWithTag("POPUP_PANEL").transform.GetChild(i).GetComponent<csPopup>())
+			.Where(p => p != null).ToArray();
+	}
+
 	public void Dispose()
 	{
 		Engine.Reset();
