@@ -13,7 +13,7 @@ public class csPopupBoard : MonoBehaviour {
 	/// Sets the button.
 	/// </summary>
 	private void setButton() {
-		if(popupKInd == csCommonData.POPUP_KIND.POPKIND_NONE) {
+		if(popupKInd == csCommonData.POPUP_KIND.POPKIND_OK) {
 			NGUITools.DestroyImmediate(buttonYes.gameObject);
 			NGUITools.DestroyImmediate(buttonNo.gameObject);
 		}
