@@ -72,10 +72,9 @@ public class MissionPanel : MonoBehaviour{
 	{
 		while(true)
 		{
-			// nextTime is always exactly one day after now, so diff is always 24h 0m. Hours then
-			// reads 0, and the label shows "0시간 00분".
+			// The time left until the day's missions end (MissionData.missionEndTime).
 			System.DateTime nowTime = System.DateTime.Now;
-			System.DateTime nextTime = nowTime.AddDays(1);
+			System.DateTime nextTime = Singleton<csCommonData>.Instance.myData.missionData.missionEndTime;
 			System.TimeSpan diff = nextTime - nowTime;
 			
 			for(int i=0;i<MAX_MISSION; i++)
