@@ -294,9 +294,12 @@ public class csMainMenu : MonoBehaviour
 		obj_heroCos.transform.localPosition = pos;
 		RankData rank = commonData.RankList[index];
 		label_heroCosName.text = rank.userName;
-		obj_heroCos.SetActive(true);
-		// The preview loads its animation once; later players only change its costume.
-		heroCos_hero.initHero(rank.heroNum, rank.hatNum, rank.bodyNum, rank.mantoNum, rank.legNum);
+		// The preview's animation stops while the board is closed, so it starts when the board
+		// opens; a player picked while the board is open only changes its costume.
+		if(!obj_heroCos.activeSelf) {
+			obj_heroCos.SetActive(true);
+			heroCos_hero.initHero(rank.heroNum, rank.hatNum, rank.bodyNum, rank.mantoNum, rank.legNum);
+		}
 		heroCos_hero.hero_run.changeHeroCos(rank.heroNum, rank.hatNum, rank.bodyNum, rank.mantoNum, rank.legNum);
 	}
 
