@@ -57,7 +57,7 @@ public class csGameResult : MonoBehaviour
 	{
         // Counts up by about one hundredth of the total per frame, so the count takes about 100
         // frames whatever the score.
-        if (m_bUpdateScore == true && m_iDrawScore < m_iLastScore)
+        if (m_bUpdateScore == true)
         {
             float DrawScore = m_iDrawScore + m_fScorePerFrame;
             m_iDrawScore = DrawScore;
