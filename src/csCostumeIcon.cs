@@ -29,7 +29,7 @@ public class csCostumeIcon : MonoBehaviour {
 		int card_num = 0;
 		bool bIsExistingItem = false;
 		if(m_iCostumeKind==0){
-			card_num = Singleton<csCommonData>.Instance.myData.hatNum;
+			card_num = Singleton<csCommonData>.Instance.myData.equipIndexHat;
 			// A negative first basic entry means the slot is empty, so the icon is hidden.
 			int _ItemNum= Singleton<csCommonData>.Instance.myData.hatSlot[m_iIconIndex].basic[0];
 			if(_ItemNum>=0){
@@ -43,7 +43,7 @@ public class csCostumeIcon : MonoBehaviour {
 				sprite_icon.gameObject.active = false;
 			}
 		}else if(m_iCostumeKind==1){
-			card_num = Singleton<csCommonData>.Instance.myData.bodyNum;
+			card_num = Singleton<csCommonData>.Instance.myData.equipIndexBody;
 			int _ItemNum= Singleton<csCommonData>.Instance.myData.bodySlot[m_iIconIndex].basic[0];
 			if(_ItemNum>=0){
 				bIsExistingItem = true;
@@ -56,7 +56,7 @@ public class csCostumeIcon : MonoBehaviour {
 				sprite_icon.gameObject.active = false;
 			}
 		}else if(m_iCostumeKind==2){
-			card_num = Singleton<csCommonData>.Instance.myData.mantoNum;
+			card_num = Singleton<csCommonData>.Instance.myData.equipIndexManto;
 			int _ItemNum= Singleton<csCommonData>.Instance.myData.mantoSlot[m_iIconIndex].basic[0];
 			if(_ItemNum>=0){
 				bIsExistingItem = true;
@@ -69,8 +69,7 @@ public class csCostumeIcon : MonoBehaviour {
 				sprite_icon.gameObject.active = false;
 			}
 		}else if(m_iCostumeKind==3){
-			// Kind 3 compares against legNum but reads the shoes slots and icons.
-			card_num = Singleton<csCommonData>.Instance.myData.legNum;
+			card_num = Singleton<csCommonData>.Instance.myData.equipIndexShoes;
 			int _ItemNum= Singleton<csCommonData>.Instance.myData.shoesSlot[m_iIconIndex].basic[0];
 			if(_ItemNum>=0){
 				bIsExistingItem = true;

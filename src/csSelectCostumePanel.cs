@@ -454,20 +454,19 @@ public class csSelectCostumePanel : MonoBehaviour
 		}
 		else if(this.m_iCostumeKind == 2) 
 		{
-			// The manto and shoes branches store into mantoNum and legNum and test the page
-			// against m_iPage, unlike the hat and body branches, which use the equip index and
-			// current_page.
-			lastIndex = Singleton<csCommonData>.Instance.myData.mantoNum;
-			Singleton<csCommonData>.Instance.myData.mantoNum = m_iFocus;
-			if (lastIndex / COUNTPERPAGE == m_iPage) costumeIcon[lastIndex % COUNTPERPAGE].setIcon();
+			lastIndex = Singleton<csCommonData>.Instance.myData.equipIndexManto;
+			Singleton<csCommonData>.Instance.myData.equipIndexManto = m_iFocus;
+			Singleton<csCommonData>.Instance.myData.mantoNum = Singleton<csCommonData>.Instance.myData.mantoSlot[Singleton<csCommonData>.Instance.myData.equipIndexManto].basic[0];
+			if (lastIndex / COUNTPERPAGE == current_page) costumeIcon[lastIndex % COUNTPERPAGE].setIcon();
 			// For manto and shoes the threshold for changing the hero model is 8, not 12.
 			if (Singleton<csCommonData>.Instance.myData.mantoNum < 8) menuMgr.menuHero.changeHeroManto(Singleton<csCommonData>.Instance.myData.mantoNum);
 		}
 		else if(this.m_iCostumeKind == 3) 
 		{
-			lastIndex = Singleton<csCommonData>.Instance.myData.legNum;
-			Singleton<csCommonData>.Instance.myData.legNum = m_iFocus;
-			if (lastIndex / COUNTPERPAGE == m_iPage) costumeIcon[lastIndex % COUNTPERPAGE].setIcon();
+			lastIndex = Singleton<csCommonData>.Instance.myData.equipIndexShoes;
+			Singleton<csCommonData>.Instance.myData.equipIndexShoes = m_iFocus;
+			Singleton<csCommonData>.Instance.myData.legNum = Singleton<csCommonData>.Instance.myData.shoesSlot[Singleton<csCommonData>.Instance.myData.equipIndexShoes].basic[0];
+			if (lastIndex / COUNTPERPAGE == current_page) costumeIcon[lastIndex % COUNTPERPAGE].setIcon();
 			if (Singleton<csCommonData>.Instance.myData.legNum < 8) menuMgr.menuHero.changeHeroShoes(Singleton<csCommonData>.Instance.myData.legNum);
 		}
 		
@@ -517,8 +516,8 @@ public class csSelectCostumePanel : MonoBehaviour
 		Singleton<csCommonData>.Instance.playSound(0);
 	}
 	/// <summary>
-	/// Shows the equipped item of the open tab. data stays null if a manto or shoes branch fails
-	/// its check, and the addOn reads below then fail.
+	/// Shows the equipped item of the open tab. data stays null if the equipped manto or shoes slot
+	/// is empty, and the addOn reads below then fail.
 	/// </summary>
 	public void setCurrentEquipEff()
 	{
@@ -544,14 +543,14 @@ public class csSelectCostumePanel : MonoBehaviour
 			costumeName = Singleton<csCommonData>.Instance.StringValue["bodyName" + data.basic[0]];
 			iconName    = "icon_body" + data.basic[0];
 		}
-		else if(m_iCostumeKind == 2 && Singleton<csCommonData>.Instance.myData.mantoSlot[m_iFocus].basic[0] >= 0)
+		else if(m_iCostumeKind == 2 && Singleton<csCommonData>.Instance.myData.mantoSlot[Singleton<csCommonData>.Instance.myData.equipIndexManto].basic[0] >= 0)
 		{
 			invenIndex = Singleton<csCommonData>.Instance.myData.equipIndexManto;
 			data = Singleton<csCommonData>.Instance.myData.mantoSlot[invenIndex];
 			costumeName = Singleton<csCommonData>.Instance.StringValue["mantoName" + data.basic[0]];
 			iconName    = "icon_manto"  + data.basic[0];
 		}
-		else if(m_iCostumeKind == 3 && Singleton<csCommonData>.Instance.myData.shoesSlot[m_iFocus].basic[0] >= 0)
+		else if(m_iCostumeKind == 3 && Singleton<csCommonData>.Instance.myData.shoesSlot[Singleton<csCommonData>.Instance.myData.equipIndexShoes].basic[0] >= 0)
 		{
 			invenIndex = Singleton<csCommonData>.Instance.myData.equipIndexShoes;
 			data = Singleton<csCommonData>.Instance.myData.shoesSlot[invenIndex];
