@@ -54,6 +54,7 @@ public class csBeam : MonoBehaviour {
 		if(m_bIsFire == false)
 		{
 			m_iReadyCount ++;
+			m_bIsFire = true;
 
 			audioSource.Stop();
 			ani_beam.Play("beam_fire");
