@@ -11,30 +11,6 @@ public class GameOverTests : HostTest
 {
 	static csCommonData Data { get { return Singleton<csCommonData>.Instance; } }
 
-	/// <summary>Every empty public widget or panel field of c gets a child named after the field, as the editor wires.</summary>
-	static T Wire<T>(T c) where T : Component
-	{
-		foreach (var f in typeof(T).GetFields())
-			if (f.GetValue(c) == null && (typeof(UIWidget).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(UIPanel)))
-			{
-				var go = new GameObject(f.Name);
-				go.transform.parent = c.transform;
-				f.SetValue(c, go.AddComponent(f.FieldType));
-			}
-		return c;
-	}
-
-	/// <summary>A tween on a prefab or scene object, waiting for Play; at its end it sends call to receiver.</summary>
-	static T Tween<T>(Component on, GameObject receiver, string call) where T : UITweener
-	{
-		var t = on.gameObject.AddComponent<T>();
-		t.enabled = false;
-		t.duration = 0.3f;
-		t.eventReceiver = receiver;
-		t.callWhenFinished = call;
-		return t;
-	}
-
 	static void Prefabs()
 	{
 		Prefab("Prefabs/gameOver/pfGameResult", () =>
@@ -128,11 +104,7 @@ public class GameOverTests : HostTest
 		return over;
 	}
 
-	static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
-
 	static string[] Sounds() { return AudioSource.played.Select(c => c.name).ToArray(); }
-
-	static MyData Saved() { return new UserData().BinaryDeserialize<MyData>(); }
 
 	/// <summary>The result opened by a game-over panel, its open tween played.</summary>
 	static csGameResult OpenResult()

@@ -8,32 +8,9 @@ public class HeroCostumeTests : HostTest
 {
 	static MyData My { get { return Singleton<csCommonData>.Instance.myData; } }
 	static string Str(string key) { return Singleton<csCommonData>.Instance.StringValue[key]; }
-	static MyData Saved() { return new UserData().BinaryDeserialize<MyData>(); }
 	static string Popup() { return Popups().Last().board.GetComponent<csPopupBoard>().label_contents.text; }
 	static void Press(Component c) { c.gameObject.SendMessage("OnPress", true); }
 	static void Under(Component parent, params Component[] parts) { foreach (var c in parts) c.transform.parent = parent.transform; }
-
-	/// <summary>The editor's wiring: each unset widget field of c gets a child of that name.</summary>
-	static void Wire(Component c)
-	{
-		foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-			if (f.GetValue(c) == null && (typeof(UIWidget).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(UIPanel)
-				|| f.FieldType == typeof(UIImageButton) || f.FieldType == typeof(UISlider)))
-			{
-				var go = new GameObject(f.Name);
-				go.transform.parent = c.transform;
-				f.SetValue(c, go.AddComponent(f.FieldType));
-			}
-	}
-
-	static void Tween<T>(Component on, Component receiver, string call) where T : UITweener
-	{
-		var t = on.gameObject.AddComponent<T>();
-		t.enabled = false;
-		t.duration = 0.3f;
-		t.eventReceiver = receiver.gameObject;
-		t.callWhenFinished = call;
-	}
 
 	/// <summary>What both hero panels and the costume panel load: page dots, info panel, level-up question and result.</summary>
 	static void SharedPrefabs()
@@ -57,14 +34,14 @@ public class HeroCostumeTests : HostTest
 		{
 			var up = new GameObject("pfIsLevelUpPanel").AddComponent<csIsLevelUpPanel>();
 			Wire(up);
-			Tween<TweenScale>(up.lvUpPanel, up, "endScale");
+			Tween<TweenScale>(up.lvUpPanel, up.gameObject, "endScale");
 			return up.gameObject;
 		});
 		Prefab("Prefabs/UI_MENU/menupanel/pfLevelUpOkPanel", () =>
 		{
 			var ok = new GameObject("pfLevelUpOkPanel").AddComponent<csLevelUpOkPanel>();
 			Wire(ok);
-			Tween<TweenScale>(ok.lvUpPanel, ok, "endScale");
+			Tween<TweenScale>(ok.lvUpPanel, ok.gameObject, "endScale");
 			ok._heroAnimation = Child<NguiAnimtion>(ok.lvUpPanel.gameObject, "hero");
 			ok._heroAnimation._sprite = ok._heroAnimation.gameObject.AddComponent<UISprite>();
 			return ok.gameObject;
@@ -77,7 +54,7 @@ public class HeroCostumeTests : HostTest
 		Prefab("Prefabs/UI_MENU/menupanel/pfSelHeroPanel", () =>
 		{
 			var p = new GameObject("pfSelHeroPanel").AddComponent<csSelHeroPanel>();
-			Tween<TweenPosition>(p, p, "endMove");
+			Tween<TweenPosition>(p, p.gameObject, "endMove");
 			p.panel_heroInfo = Child<csHeroInfoPanel>(p.gameObject, "panel_heroInfo");
 			Wire(p);
 			Wire(p.panel_heroInfo);
@@ -293,7 +270,7 @@ public class HeroCostumeTests : HostTest
 		Prefab("Prefabs/UI_MENU/menupanel/pfSelectCostumePanel", () =>
 		{
 			var p = new GameObject("pfSelectCostumePanel").AddComponent<csSelectCostumePanel>();
-			Tween<TweenPosition>(p, p, "endMove");
+			Tween<TweenPosition>(p, p.gameObject, "endMove");
 			Wire(p);
 			Under(p.panel_info, p.sprite_infoIcon, p.label_infoName, p.label_infoEff0, p.label_infoEff1, p.label_infoEff2,
 				p.label_infoLv, p.button_equip, p.sprite_equipped, p.button_upgrade, p.sprite_ugradeComplete);
@@ -313,9 +290,9 @@ public class HeroCostumeTests : HostTest
 			Under(u.panel_upgradeAni, u.sprite_eff0, u.sprite_eff1, u.sprite_press, u.sprite_aniIcon);
 			Under(u.panel_upgradeSucc, u.label_succ_constLv, u.label_succ_lv, u.label_succ_name, u.label_succ_constSucc, u.sprite_succIcon);
 			u.sprite_eff1.gameObject.AddComponent<csRotationAni>();
-			Tween<TweenPosition>(u.sprite_press, u, "endPressAni");
-			Tween<TweenScale>(u.panel_upgradeFail, u, "endFailOpen");
-			Tween<TweenScale>(u.panel_upgradeSucc, u, "endSuccOpen");
+			Tween<TweenPosition>(u.sprite_press, u.gameObject, "endPressAni");
+			Tween<TweenScale>(u.panel_upgradeFail, u.gameObject, "endFailOpen");
+			Tween<TweenScale>(u.panel_upgradeSucc, u.gameObject, "endSuccOpen");
 			return u.gameObject;
 		});
 		foreach (var slots in new[] { My.hatSlot, My.bodySlot, My.mantoSlot, My.shoesSlot })

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +40,36 @@ public abstract class HostTest : IDisposable
 	{
 		return Scenes.Child<T>(parent, name);
 	}
+
+	/// <summary>The editor's wiring: each unset public widget, panel, button or slider field of c gets a child named after the field (under parent, else under c).</summary>
+	protected static T Wire<T>(T c, Component parent = null) where T : Component
+	{
+		foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+			if (f.GetValue(c) == null && (typeof(UIWidget).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(UIPanel)
+				|| f.FieldType == typeof(UIImageButton) || f.FieldType == typeof(UISlider)))
+			{
+				var go = new GameObject(f.Name);
+				go.transform.parent = (parent ?? c).transform;
+				f.SetValue(c, go.AddComponent(f.FieldType));
+			}
+		return c;
+	}
+
+	/// <summary>A tween as the editor leaves it on a prefab or scene object: waiting for Play, then sending call to receiver.</summary>
+	protected static T Tween<T>(Component on, GameObject receiver, string call) where T : UITweener
+	{
+		var t = on.gameObject.AddComponent<T>();
+		t.enabled = false;
+		t.duration = 0.3f;
+		t.eventReceiver = receiver;
+		t.callWhenFinished = call;
+		return t;
+	}
+
+	protected static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
+
+	/// <summary>The player's data as saved.</summary>
+	protected static MyData Saved() { return new UserData().BinaryDeserialize<MyData>(); }
 
 	/// <summary>The example's scenes and prefabs registered, and its menu scene loaded and started.</summary>
 	protected static csMainMenu Menu()

@@ -31,17 +31,6 @@ public class MissionTrophyTests : HostTest
 		foreach (int i in indices) Data.myData.achievementsData[i].isComplete = true;
 	}
 
-	// A tween as the editor leaves it: waiting for Play, then calling back receiver.
-	static T Tween<T>(Component on, GameObject receiver, string call) where T : UITweener
-	{
-		var t = on.gameObject.AddComponent<T>();
-		t.enabled = false;
-		t.duration = 0.3f;
-		t.eventReceiver = receiver;
-		t.callWhenFinished = call;
-		return t;
-	}
-
 	// The menu scene's mission board, inactive until its button shows it; children found by name.
 	static MissionPanel MissionBoard(csMainMenu menu)
 	{

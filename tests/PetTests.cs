@@ -7,28 +7,6 @@ public class PetTests : HostTest
 {
 	static csCommonData Common { get { return Singleton<csCommonData>.Instance; } }
 
-	/// <summary>Gives every widget, panel and button field of c left unset a child of its own (under parent, else under c).</summary>
-	static T Fill<T>(T c, Component parent = null) where T : Component
-	{
-		foreach (var f in c.GetType().GetFields().Where(f => f.GetValue(c) == null && new[] { typeof(UISprite), typeof(UILabel), typeof(UIPanel), typeof(UIImageButton) }.Contains(f.FieldType)))
-		{
-			var go = new GameObject(f.Name);
-			go.transform.parent = (parent ?? c).transform;
-			f.SetValue(c, go.AddComponent(f.FieldType));
-		}
-		return c;
-	}
-
-	/// <summary>A tween on go waiting for Play, that reports callback to receiver when it ends.</summary>
-	static void Tween<W>(GameObject go, Component receiver, string callback) where W : UITweener
-	{
-		var tween = go.AddComponent<W>();
-		tween.enabled = false;
-		tween.duration = 0.3f;
-		tween.eventReceiver = receiver.gameObject;
-		tween.callWhenFinished = callback;
-	}
-
 	/// <summary>The pet panel (eight icons, info and current boards), page dots, info panel, draw, hatching, effect board and roll.</summary>
 	static void PetPrefabs()
 	{
@@ -37,17 +15,17 @@ public class PetTests : HostTest
 		Prefab("Prefabs/UI_MENU/menupanel/pfSelPetPanel", () =>
 		{
 			var panel = new GameObject("pfSelPetPanel").AddComponent<csSelPetPanel>();
-			Tween<TweenPosition>(panel.gameObject, panel, "endMove");
+			Tween<TweenPosition>(panel, panel.gameObject, "endMove");
 			panel.sprite_focus = Child<UISprite>(panel.gameObject, "focus");
 			panel.sprite_focus.gameObject.SetActive(false);
 			panel.panel_currentInfo = Child<UIPanel>(panel.gameObject, "currentInfo");
-			Fill(panel, panel.panel_currentInfo);
-			var info = panel.panel_petInfo = Fill(Child<csPetInfoPanel>(panel.gameObject, "petInfo"));
-			Fill(info.panel_lock.gameObject.AddComponent<csPetLockPanel>());
-			Fill(info.panel_open.gameObject.AddComponent<csPetOpenPanel>());
+			Wire(panel, panel.panel_currentInfo);
+			var info = panel.panel_petInfo = Wire(Child<csPetInfoPanel>(panel.gameObject, "petInfo"));
+			Wire(info.panel_lock.gameObject.AddComponent<csPetLockPanel>());
+			Wire(info.panel_open.gameObject.AddComponent<csPetOpenPanel>());
 			for (int i = 0; i < 8; i++)
 			{
-				var icon = panel.petIcon[i] = Fill(Child<csPetIcon>(panel.gameObject, "icon" + i));
+				var icon = panel.petIcon[i] = Wire(Child<csPetIcon>(panel.gameObject, "icon" + i));
 				icon.transform.localPosition = new Vector3(-150 + i % 4 * 100, i < 4 ? 100 : 0, 0);
 				icon.index = i;
 				icon.selPetPanel = panel;
@@ -56,7 +34,7 @@ public class PetTests : HostTest
 		});
 		Prefab("Prefabs/UI_MENU/menupanel/pfPagePanel", () =>
 		{
-			var page = Fill(new GameObject("pfPagePanel").AddComponent<csPage>());
+			var page = Wire(new GameObject("pfPagePanel").AddComponent<csPage>());
 			for (int i = 0; i < 4; i++) page.sprite_slot[i] = Child<UISprite>(page.gameObject, "slot" + i);
 			return page.gameObject;
 		});
@@ -72,24 +50,24 @@ public class PetTests : HostTest
 		{
 			var lottery = new GameObject("pfSelectPetLottery").AddComponent<csPetLottery>();
 			lottery.gameObject.AddComponent<UIPanel>();
-			var sel = lottery.selPanel = Fill(Child<csSelPetLottery>(lottery.gameObject, "sel"));
+			var sel = lottery.selPanel = Wire(Child<csSelPetLottery>(lottery.gameObject, "sel"));
 			sel.gameObject.AddComponent<csGsScript2>();
-			Tween<TweenScale>(sel.gameObject, lottery, "endScale");
-			return Fill(lottery).gameObject;
+			Tween<TweenScale>(sel, lottery.gameObject, "endScale");
+			return Wire(lottery).gameObject;
 		});
-		Prefab("Prefabs/UI_MENU/menupanel/pet/pfBornPet", () => Fill(new GameObject("pfBornPet").AddComponent<csBornPet>()).gameObject);
+		Prefab("Prefabs/UI_MENU/menupanel/pet/pfBornPet", () => Wire(new GameObject("pfBornPet").AddComponent<csBornPet>()).gameObject);
 		Prefab("Prefabs/UI_MENU/menupanel/pet/pfPetEffMgrPanel", () =>
 		{
 			var mgr = new GameObject("pfPetEffMgrPanel").AddComponent<csPetEffMgr>();
 			mgr.sprite_mask = Child<UISprite>(mgr.gameObject, "mask");
 			mgr.mgrPanel = Child<UIPanel>(mgr.gameObject, "mgr");
-			Tween<TweenScale>(mgr.mgrPanel.gameObject, mgr, "endScale");
-			return Fill(mgr, mgr.mgrPanel).gameObject;
+			Tween<TweenScale>(mgr.mgrPanel, mgr.gameObject, "endScale");
+			return Wire(mgr, mgr.mgrPanel).gameObject;
 		});
 		Prefab("Prefabs/UI_MENU/menupanel/pet/pfPetEffLottery", () =>
 		{
-			var roll = Fill(new GameObject("pfPetEffLottery").AddComponent<csPetEffLottery>());
-			Tween<TweenScale>(roll.slotPanel.gameObject, roll, "endScale");
+			var roll = Wire(new GameObject("pfPetEffLottery").AddComponent<csPetEffLottery>());
+			Tween<TweenScale>(roll.slotPanel, roll.gameObject, "endScale");
 			for (int i = 0; i < 5; i++)
 			{
 				roll.label[i] = Child<UILabel>(roll.slotPanel.gameObject, "label" + i);

@@ -5,8 +5,6 @@ using Xunit;
 /// <summary>J1, J2, J3 and J7: the example's start, from the intro movie through the loading screen to the main menu.</summary>
 public class StartTests : HostTest
 {
-	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
-
 	[Fact]
 	public void Intro_movie_plays_then_the_title_loads()
 	{
