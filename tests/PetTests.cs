@@ -144,6 +144,8 @@ public class PetTests : HostTest
 		panel.OnClickSelectPet();
 		Engine.Run(1);
 		Assert.Equal(5, Common.myData.selectedPet);
+		Assert.Equal("board0", info.sprite_bg.spriteName);
+		Assert.False(open.button_select.gameObject.activeSelf);
 		Assert.Equal("icon_bg1 icon_bg0", panel.petIcon[0].sprite_bg.spriteName + " " + panel.petIcon[5].sprite_bg.spriteName);
 		Assert.Equal("펭귄", menu.menuPet.label_name.text);
 		Assert.Equal("pet5 1 " + new Vector3(10, 0, -2), Figure(menu.menuPet));
