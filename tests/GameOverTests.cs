@@ -21,22 +21,7 @@ public class GameOverTests : HostTest
 			Tween<TweenScale>(r, r.gameObject, "endScale").from = new Vector3(0.1f, 0.1f, 1);
 			return r.gameObject;
 		});
-		Prefab("Prefabs/gameOver/pfMissionPanel", () =>
-		{
-			var m = new GameObject("pfMissionPanel").AddComponent<csMissionPanel>();
-			Tween<TweenScale>(m, null, null).from = new Vector3(0.1f, 0.1f, 1);
-			for (int i = 0; i < 3; i++)
-			{
-				m.label_mission[i] = Child<UILabel>(m.gameObject, "label_mission" + i);
-				m.label_progress[i] = Child<UILabel>(m.gameObject, "label_progress" + i);
-				m.slider_progress[i] = Child<UISlider>(m.gameObject, "slider_progress" + i);
-				m.sprite_medal[i] = Child<UISprite>(m.gameObject, "sprite_medal" + i);
-				m.sprite_completeBoard[i] = Child<UISprite>(m.gameObject, "sprite_completeBoard" + i);
-				m.button[i] = Wire(Child<csMissionButton>(m.gameObject, "button" + i));
-				m.button[i].button = Child<UIImageButton>(m.button[i].gameObject, "button");
-			}
-			return m.gameObject;
-		});
+		MissionPanelPrefab();
 		Prefab("Prefabs/gameOver/pfNewRecord", () =>
 		{
 			var n = Wire(new GameObject("pfNewRecord").AddComponent<csNewRecord>());

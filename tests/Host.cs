@@ -101,6 +101,30 @@ public abstract class HostTest : IDisposable
 		});
 	}
 
+	/// <summary>Registers Prefabs/gameOver/pfMissionPanel: csMissionPanel scaling in, with its three slots and their buttons.</summary>
+	protected static void MissionPanelPrefab()
+	{
+		Prefab("Prefabs/gameOver/pfMissionPanel", () =>
+		{
+			var panel = new GameObject("pfMissionPanel").AddComponent<csMissionPanel>();
+			Tween<TweenScale>(panel, null, null).from = new Vector3(0.1f, 0.1f, 1f);
+			for (int i = 0; i < 3; i++)
+			{
+				panel.label_mission[i] = Child<UILabel>(panel.gameObject, "label_mission" + i);
+				panel.slider_progress[i] = Child<UISlider>(panel.gameObject, "slider" + i);
+				panel.label_progress[i] = Child<UILabel>(panel.slider_progress[i].gameObject, "label");
+				panel.sprite_medal[i] = Child<UISprite>(panel.gameObject, "medal" + i);
+				panel.sprite_completeBoard[i] = Child<UISprite>(panel.gameObject, "completeBoard" + i);
+				var button = panel.button[i] = Child<csMissionButton>(panel.gameObject, "button" + i);
+				button.button = Child<UIImageButton>(button.gameObject, "button");
+				Child<UISprite>(button.button.gameObject, "icon");
+				button.sprite_board = Child<UISprite>(button.gameObject, "board");
+				button.label_timer = Child<UILabel>(button.gameObject, "timer");
+			}
+			return panel.gameObject;
+		});
+	}
+
 	/// <summary>The popups under the POPUP_PANEL panel.</summary>
 	protected static csPopup[] Popups()
 	{
