@@ -23,9 +23,8 @@ public class PlayingData
 	// True while no laser has hit the hero; csBeam counts a laser avoided only then.
 	public static bool IsLaserAvoid;
 	public static int LaserAvoidCount;
-	// Monsters killed, counted by csUIMgr.countingKillMon; shielded ones are also counted apart.
+	// Monsters killed, counted by csUIMgr.countingKillMon.
 	public static int killMonCount;
-	public static int killGuardMonCount;
 	// The other daily mission counts of the run (csCommonData.missionCheck). The hero's climb,
 	// which is not among these scripts, counts them.
 	public static int eggCount;

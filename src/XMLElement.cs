@@ -31,9 +31,4 @@ public class XMLElement : IXMLNode
 	public	IXMLNode				Parent		{	get{ return this.parentNode;}}
 	public	List<IXMLNode>			Children	{	get{ return childNodes;} set{ childNodes = value;}}
 	public	List<XMLAttribute>		Attributes	{	get{ return attributes;} set{ attributes = value;}}
-	
-	public override string ToString ()
-	{
-		return valueString;
-	}
 }

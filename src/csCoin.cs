@@ -6,16 +6,10 @@ using UnityEngine;
 public class csCoin : MonoBehaviour
 {
 	/// <summary>
-	/// True while the coin is laid out and can be taken.
-	/// </summary>
-	public bool isActive;
-	
-	/// <summary>
-	/// Resets a pooled coin on reuse: shown and takeable when isActive, else hidden.
+	/// Resets a pooled coin on reuse: shown when isActive, else hidden.
 	/// </summary>
 	public void initCoin(bool isActive)
 	{
-		this.isActive = isActive;
 		gameObject.SetActive(isActive);
 	}
 }

@@ -48,7 +48,6 @@ public class csGameManager : MonoBehaviour
 		PlayingData.IsLaserAvoid = true;
 		PlayingData.LaserAvoidCount = 0;
 		PlayingData.killMonCount = 0;
-		PlayingData.killGuardMonCount = 0;
 		PlayingData.eggCount = 0;
 		PlayingData.notHitCount = 0;
 		PlayingData.comboCount = 0;

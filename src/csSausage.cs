@@ -6,16 +6,10 @@ using UnityEngine;
 public class csSausage : MonoBehaviour
 {
 	/// <summary>
-	/// True while the sausage is laid out and can be taken.
-	/// </summary>
-	public bool isActive;
-	
-	/// <summary>
-	/// Resets a pooled sausage on reuse: shown and takeable when isActive, else hidden.
+	/// Resets a pooled sausage on reuse: shown when isActive, else hidden.
 	/// </summary>
 	public void initSausage(bool isActive)
 	{
-		this.isActive = isActive;
 		gameObject.SetActive(isActive);
 	}
 }

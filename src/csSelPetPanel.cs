@@ -278,7 +278,9 @@ public class csSelPetPanel : MonoBehaviour {
 			if(m_iFocus != index){
 				clickPetIcon(target, petIcon[target].transform.localPosition);
 			}
-			else panel_petInfo.setInfo(index);
+			else{
+				panel_petInfo.setInfo(index);
+			}
 			setCurrentPetInfo();
 		}
 	}

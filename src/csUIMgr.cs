@@ -32,16 +32,11 @@ public class csUIMgr : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A monster burst (csMon): every kill is counted, a shielded one also apart.
+	/// A monster burst (csMon): every kill is counted.
 	/// </summary>
 	public void countingKillMon(bool isGuard, Transform mon)
 	{
 		PlayingData.killMonCount++;
-
-		if (isGuard)
-		{
-			PlayingData.killGuardMonCount++;
-		}
 	}
 
 	/// <summary>

@@ -19,14 +19,10 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> AdClosed;
         public event EventHandler<EventArgs> AdLeftApplication;
 
-        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
-
-        public string adUnitId { get; private set; }
-
-        public bool destroyed { get; private set; }
+        public InterstitialAd(string adUnitId) { }
 #pragma warning restore CS0067
 
-        public void Destroy() { destroyed = true; }
+        public void Destroy() { }
     }
 
     public class BannerView { }

@@ -80,7 +80,7 @@ public class InGameTests : HostTest
 
 		mon.monPang(16);
 		Ticks(1);
-		Assert.Equal((1, 1), (PlayingData.killMonCount, PlayingData.killGuardMonCount));
+		Assert.Equal(1, PlayingData.killMonCount);
 		Assert.Equal(1, Played(3));
 		Assert.Equal(new[] { "ppung", "star" }, Enumerable.Range(0, 2).Select(i => mon.ppung.transform.GetChild(i).GetComponent<tk2dSprite>().spriteName));
 		Assert.Equal(new Vector3(0.6f, 0.6f, 1), mon.ppung.transform.localScale);
@@ -98,7 +98,7 @@ public class InGameTests : HostTest
 	}
 
 	[Fact]
-	public void Plain_monster_never_shields_a_far_stair_misses_and_any_hit_is_counted_by_its_kind()
+	public void Plain_monster_never_shields_a_far_stair_misses_and_any_hit_is_counted()
 	{
 		Game();
 		var plain = Monster(false);
@@ -115,14 +115,14 @@ public class InGameTests : HostTest
 
 		plain.monPang(7);
 		Ticks(1);
-		Assert.Equal((1, 0), (PlayingData.killMonCount, PlayingData.killGuardMonCount));
+		Assert.Equal(1, PlayingData.killMonCount);
 
-		// a guard hit before its shield is up still counts as a guard
+		// a guard hit before its shield is up still counts
 		var early = Monster(true);
 		early.startMon(40);
 		early.HitMon();
 		Ticks(1);
-		Assert.Equal((2, 1), (PlayingData.killMonCount, PlayingData.killGuardMonCount));
+		Assert.Equal(2, PlayingData.killMonCount);
 		Ticks(20);
 		Assert.True(plain == null && early == null);
 		Assert.Equal("MON_GUARD", guard.gameObject.tag);

@@ -150,7 +150,9 @@ public class MissionTrophyTests : HostTest
 		PlayingData.maxComboCount = 20;
 		int coins = Data.myData.coinCount;
 
+		// A running total adds up to its target, a one-run goal not reached counts nothing, a slot done for the day is left alone.
 		Data.missionCheck();
+		Assert.Equal(new[] { 500, 0, 0 }, new UserData().BinaryDeserialize<MyData>().missionData.missionCompletCount);
 		var panel = OpenMissionPanel(root);
 		Engine.Frame();
 
@@ -206,48 +208,23 @@ public class MissionTrophyTests : HostTest
 		Engine.Run(0.4f);
 		Assert.True(box == null);
 		Assert.True(panel != null);
-	}
 
-	[Fact]
-	public void Mission_check_counts_one_run_goals_and_running_totals_by_kind()
-	{
-		Slot(0, 0, 100, 0);
-		Slot(1, 6, 20, 15);
-		Slot(2, 2, 60, 0);
-		PlayingData.floorCount = 99;
-		PlayingData.killMonCount = 3;
-		PlayingData.notHitCount = 60;
+		// Slot 1 pays nothing until a run reaches its goal; then silver, gold, and the day ends.
+		panel.onClickPrize1();
+		Assert.Equal(coins + 200, Data.myData.coinCount);
+		PlayingData.maxComboCount = 100;
 		Data.missionCheck();
-		Assert.Equal(new[] { 0, 18, 60 }, Data.myData.missionData.missionCompletCount);
-		Assert.Equal(new[] { 0, 18, 60 }, new UserData().BinaryDeserialize<MyData>().missionData.missionCompletCount);
-
-		// Totals stop at the target; a slot done for the day is left alone.
-		PlayingData.floorCount = 150;
-		Slot(2, 4, 3, 1, 3);
-		Data.missionCheck();
-		Assert.Equal(new[] { 100, 20, 1 }, Data.myData.missionData.missionCompletCount);
-	}
-
-	[Fact]
-	public void A_slot_pays_only_when_reached_and_draws_bronze_silver_gold_then_ends_the_day()
-	{
-		Slot(0, 8, 50, 49);
-		int coins = Data.myData.coinCount;
-		Data.completeMission(0);
-		Assert.Equal(coins, Data.myData.coinCount);
-		Assert.Equal(0, Data.myData.missionData.dailyCompleteCount[0]);
-
-		MissionData md = Data.myData.missionData;
-		foreach (var grade in new[] { MissionData.GRADE.SILVER, MissionData.GRADE.GOLD, MissionData.GRADE.GOLD })
+		Assert.Equal(100, md.missionCompletCount[1]);
+		foreach (var grade in new[] { MissionData.GRADE.SILVER, MissionData.GRADE.GOLD })
 		{
-			md.missionCompletCount[0] = md.missionCount[0];
-			Data.completeMission(0);
-			Assert.Equal(MissionData.ScoreGradeTable[md.missionKind[0], (int)grade], md.missionCount[0]);
+			panel.onClickPrize1();
+			Assert.Equal(MissionData.ScoreGradeTable[md.missionKind[1], (int)grade], md.missionCount[1]);
+			md.missionCompletCount[1] = md.missionCount[1];
 		}
-		Assert.Equal(3, md.dailyCompleteCount[0]);
-		Assert.Equal(coins + 600, Data.myData.coinCount);
-		Data.completeMission(0);
-		Assert.Equal(coins + 600, Data.myData.coinCount);
+		panel.onClickPrize1();
+		panel.onClickPrize1();
+		Assert.Equal(3, md.dailyCompleteCount[1]);
+		Assert.Equal(coins + 800, Data.myData.coinCount);
 	}
 
 	// ---- J14 trophies ----

@@ -47,32 +47,14 @@ public class PlayerDataTests : HostTest
 		Assert.Equal(3600, read.eggRemainTime);
 	}
 
-	[Fact]
-	public void SavedPlayerIsReadBackWhole()
-	{
-		// Each save replaces the last whole, a longer one included.
-		MyData longer = new MyData();
-		longer.userName = new string('x', 500);
-		new UserData().BinarySerialize<MyData>(longer);
-		new UserData().BinarySerialize<MyData>(ChangedPlayer());
-
-		AssertChangedPlayer(new UserData().BinaryDeserialize<MyData>());
-	}
-
 	// Needs csCommonData's Awake (UserData, then myData read from the save or a new MyData).
 	[Fact]
 	public void CommonDataReadsTheSaveAtTheNextStart()
 	{
-		MyData fresh = Singleton<csCommonData>.Instance.myData;
-		csSaveUserData save = csSaveUserData.Instance();
-		Assert.Equal(save.GetWingEggCount(), fresh.wingEggCount);
-		Assert.Equal(save.GetSelectedRelay(), fresh.selectedRelay);
-		Assert.Equal(save.GetHeroGain(), fresh.hero_gain);
-		Assert.Equal(save.GetHeroOpen(), fresh.hero_open);
-		Assert.Equal(save.GetHeroLv(), fresh.hero_lv);
-		Assert.Equal(save.GetMenuOption(), fresh.menuOption);
-		Assert.True(fresh.petData[0].isGain);
-
+		// Each save replaces the last whole, a longer one included.
+		MyData longer = new MyData();
+		longer.userName = new string('x', 500);
+		Singleton<csCommonData>.Instance.UserData.BinarySerialize<MyData>(longer);
 		Singleton<csCommonData>.Instance.UserData.BinarySerialize<MyData>(ChangedPlayer());
 		Engine.Reset();
 

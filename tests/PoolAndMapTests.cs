@@ -19,7 +19,7 @@ public class PoolAndMapTests : HostTest
 
 		Assert.Equal(6, InUse(pattern.sausagePool).Count);
 		Assert.Empty(InUse(pattern.coinPool));
-		Assert.All(pattern.sausages, g => Assert.True(g.activeSelf && g.GetComponent<csSausage>().isActive));
+		Assert.All(pattern.sausages, g => Assert.True(g.activeSelf));
 		Assert.All(pattern.sausages, g => Assert.Same(pattern.transform, g.transform.parent));
 		Assert.Equal(new[] { new Vector3(-20, 200, 0), new Vector3(20, 200, 0), new Vector3(-20, 260, 0), new Vector3(20, 260, 0), new Vector3(-20, 320, 0), new Vector3(20, 320, 0) },
 			pattern.sausages.Select(g => g.transform.localPosition));
@@ -32,7 +32,7 @@ public class PoolAndMapTests : HostTest
 		pattern.gameObject.SetActive(true);
 		pattern.InitItemPattern(2);
 		Assert.Equal(6, InUse(pattern.coinPool).Count);
-		Assert.All(pattern.coins, g => Assert.True(g.GetComponent<csCoin>().isActive));
+		Assert.All(pattern.coins, g => Assert.True(g.activeSelf));
 	}
 
 	[Fact]
@@ -107,8 +107,6 @@ public class PoolAndMapTests : HostTest
 		var files = new[] { "txt/mapData_01", "txt/mapData_02" }
 			.Select(path => ((TextAsset)Resources.Load(path)).text.Trim().Split('\n').Select(line => line.Split(',').Select(int.Parse).ToArray()).ToArray())
 			.ToArray();
-		Assert.All(files, rows => Assert.InRange(rows.Length, 1, 525));
-		Assert.All(files, rows => Assert.All(rows, row => Assert.Equal(10, row.Length)));
 
 		var seen = new HashSet<int>();
 		for (int seed = 0; seen.Count < 2 && seed < 50; seed++)

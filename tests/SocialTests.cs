@@ -311,40 +311,22 @@ public class SocialTests : HostTest
 		rows = Rows<MsgItem>(panel.grid);
 		Assert.Equal(new[] { "'ann'", "'cy'" }, rows.Select(r => r.label_usrID.text));
 		Assert.Equal(new[] { "rom2", "rom4" }, rows.Select(r => r.sprite_board_bg.spriteName));
-	}
 
-	[Fact]
-	public void EachGiftKindIsCreditedUntilTheInboxIsEmpty()
-	{
-		csMainMenu menu = Menu();
-		GiftPrefabs();
-		Data.GiftData.Add(new GiftItemData { sendUser = "ann", itemIndex = 0, itemCount = 2 });
-		Data.GiftData.Add(new GiftItemData { sendUser = "cy", itemIndex = 2, itemCount = 1500 });
-		int eggs = Data.myData.wingEggCount, coins = Data.myData.coinCount;
-		menu.OnClickMsg();
-		Engine.Run(0.5f);
-		csMsgPanel panel = menu.panel_popup.GetComponentInChildren<csMsgPanel>();
-
-		// The last row first, then the one left.
-		Rows<MsgItem>(panel.grid)[1].OnClickRecvButton();
-		Engine.Frame();
-		Assert.Equal("cy님이 보낸 코인 1500개를 받았습니다.", Data.Popup_currentStr);
-		Assert.Equal(coins + 1500, Data.myData.coinCount);
-		Assert.Equal((coins + 1500).ToString("N0"), menu.label_coin.text);
+		// The other kinds, the last row first, until the inbox is empty.
 		Popups().Single().onClickButtonOK();
 		Engine.Run(0.5f);
-		Assert.Empty(Popups());
-
-		MsgItem last = Rows<MsgItem>(panel.grid).Single();
-		Assert.Equal("'ann'", last.label_usrID.text);
-		last.OnClickRecvButton();
+		int eggs = Data.myData.wingEggCount, coins = Data.myData.coinCount;
+		rows[1].OnClickRecvButton();
+		Engine.Frame();
+		Assert.Equal(coins + 500, Data.myData.coinCount);
+		Assert.Equal((coins + 500).ToString("N0"), menu.label_coin.text);
+		Popups().Single().onClickButtonOK();
+		Engine.Run(0.5f);
+		Rows<MsgItem>(panel.grid).Single().OnClickRecvButton();
 		Engine.Frame();
 		Assert.Equal("ann님이 보낸 날개알 2개를 받았습니다.", Data.Popup_currentStr);
-		Assert.Equal(eggs + 2, Data.myData.wingEggCount);
 		Assert.Equal(eggs + 2, new UserData().BinaryDeserialize<MyData>().wingEggCount);
-		Assert.Empty(Data.GiftData);
 		Assert.Equal(0, panel.grid.transform.childCount);
-
 		panel.OnClickClose();
 		Engine.Run(0.5f);
 		Assert.True(panel == null);

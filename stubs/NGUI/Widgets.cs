@@ -60,27 +60,26 @@ public class UISlider : MonoBehaviour
 
 public class UISpriteAnimation : MonoBehaviour { }
 
-/// <summary>Lays its active children out in cells, in child order.</summary>
+/// <summary>Lays its active children out in one line of cells, in child order.</summary>
 public class UIGrid : MonoBehaviour
 {
     public enum Arrangement { Horizontal, Vertical }
 
     public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine = 0;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
 
     public void Reposition()
     {
-        int x = 0, y = 0;
+        int x = 0;
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform t = transform.GetChild(i);
             if (!t.gameObject.activeSelf) continue;
             t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, t.localPosition.z)
-                : new Vector3(cellWidth * y, -cellHeight * x, t.localPosition.z);
-            if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
+                ? new Vector3(cellWidth * x, 0, t.localPosition.z)
+                : new Vector3(0, -cellHeight * x, t.localPosition.z);
+            ++x;
         }
     }
 }

@@ -42,11 +42,11 @@ namespace UnityEngine
 
     public static class Resources
     {
-        static readonly string[] TextExtensions = { ".txt", ".xml", ".bytes" };
+        static readonly string[] TextExtensions = { ".txt", ".xml" };
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
-        /// <summary>A registered prefab, else a file under Resources/: text, .wav sound or .png picture.</summary>
+        /// <summary>A registered prefab, else a file under Resources/: text or .wav sound.</summary>
         public static Object Load(string path, Type type)
         {
             Object found = Engine.Prefab(path);
@@ -56,7 +56,6 @@ namespace UnityEngine
                 foreach (var ext in TextExtensions)
                     if (File.Exists(file + ext)) found = new TextAsset(File.ReadAllText(file + ext));
                 if (File.Exists(file + ".wav")) found = new AudioClip();
-                if (File.Exists(file + ".png")) found = new Texture2D();
                 if (found != null) found.name = Path.GetFileName(path);
             }
             return found != null && type.IsInstanceOfType(found) ? found : null;
@@ -65,7 +64,7 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset(string text) { this.text = text; }
+        internal TextAsset(string text) { this.text = text; }
         public string text { get; private set; }
     }
 
@@ -78,12 +77,10 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return Get(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
     }
 }

@@ -67,8 +67,6 @@ namespace UnityEngine
             var method = Engine.FindMethod(GetType(), methodName);
             return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, null), methodName);
         }
-
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
     }
 
     /// <summary>A running coroutine; the frame loop resumes it.</summary>
@@ -104,7 +102,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform root { get { return parentValue == null ? this : parentValue.root; } }
+        internal Transform root { get { return parentValue == null ? this : parentValue.root; } }
 
         public Vector3 position
         {

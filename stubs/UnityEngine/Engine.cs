@@ -26,7 +26,7 @@ namespace UnityEngine
         static bool inFrame, inEndOfFrame;
 
         /// <summary>Frames run so far.</summary>
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         /// <summary>The names of the scenes loaded so far, in order.</summary>
         public static readonly List<string> LoadedScenes = new List<string>();

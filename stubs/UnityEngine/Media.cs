@@ -11,7 +11,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
     }
 
@@ -48,8 +48,6 @@ namespace UnityEngine
     public class AudioListener : Behaviour { }
 
     public class Texture : Object { }
-
-    public class Texture2D : Texture { }
 
     public class Collider : Component
     {
