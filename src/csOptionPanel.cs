@@ -147,8 +147,8 @@ public class csOptionPanel : MonoBehaviour {
 		ClickOnOffSprite(pushOnOff,2);
 
 		Singleton<csCommonData>.Instance.myData.menuOption[2] = !optionOn[2];
-		// Push is saved through csSaveUserData instead of the binary serialize used by the other
-		// two toggles.
+		// Push is saved in the binary save like the other two toggles, and through csSaveUserData too.
+		Singleton<csCommonData>.Instance.UserData.BinarySerialize( Singleton<csCommonData>.Instance.myData );
 		csSaveUserData.Instance().SetMenuOption( 2, Singleton<csCommonData>.Instance.myData.menuOption[2] );
 	}
 

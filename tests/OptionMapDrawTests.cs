@@ -84,7 +84,6 @@ public class OptionMapDrawTests : HostTest
 		Assert.Equal("on", panel.pushOnOff.spriteName);
 		Assert.Equal(82f, panel.pushOnOff.transform.localPosition.x);
 		Assert.Equal(0.4f, ((BoxCollider)panel.pushOnOff.collider).center.x);
-		Assert.Equal(new[] { true, true, true }, csSaveUserData.Instance().GetMenuOption());
 
 		panel.OnClickEffOnOff();
 		Engine.Run(0.2f);
@@ -96,9 +95,21 @@ public class OptionMapDrawTests : HostTest
 		Assert.True(menu.audio.isPlaying);
 		Assert.Equal("on", panel.bgmOnOff.spriteName);
 
+		panel.OnClickPushOnOff();
+		Engine.Run(0.2f);
+		Assert.Equal(new[] { true, true, false }, csSaveUserData.Instance().GetMenuOption());
+
 		panel.OnClickClose();
 		Engine.Run(0.5f);
 		Assert.True(panel == null);
+
+		// A restart (same save folder) reads the switches back from the save.
+		Engine.Reset();
+		OptionPanelPrefab();
+		Menu().OnClickOption();
+		Engine.Run(0.5f);
+		Assert.Equal(new[] { true, false, false }, Data.myData.menuOption);
+		Assert.Equal("off", Find<csOptionPanel>().pushOnOff.spriteName);
 	}
 
 	[Fact]
