@@ -270,8 +270,11 @@ public class OptionMapDrawTests : HostTest
 		Assert.All(panel.box, b => Assert.True(b.gameObject.activeInHierarchy && !b.label_result.gameObject.activeSelf && !b.panel_resultCoin.gameObject.activeSelf && !b.panel_resultEgg.gameObject.activeSelf));
 
 		AudioSource.played.Clear();
+		var (coin, egg) = (Data.myData.coinCount, Data.myData.wingEggCount);
 		var picked = panel.box[2];
 		picked.gameObject.SendMessage("OnPress", true);
+		Assert.Equal((coin + 500, egg), (Saved().coinCount, Saved().wingEggCount));
+		Assert.Equal($"{coin + 500:N0}", menu.label_coin.text);
 		Assert.Equal("코인 500", picked.m_strResult);
 		Assert.Equal("500", picked.label_coin.text);
 		Assert.True(picked.panel_resultCoin.gameObject.activeSelf);
@@ -295,5 +298,12 @@ public class OptionMapDrawTests : HostTest
 		Assert.Equal("코인 500를 받았습니다!", popup.board.GetComponent<csPopupBoard>().label_contents.text);
 		Engine.Run(1f);
 		Assert.Single(Popups());
+
+		// A second draw on the same seed, box 1 picked: item 0 is one wing egg.
+		panel.OnClickPpopGift();
+		Random.InitState(4);
+		panel.box[1].gameObject.SendMessage("OnPress", true);
+		Assert.Equal((coin + 500, egg + 1), (Saved().coinCount, Saved().wingEggCount));
+		Assert.Equal($"{egg + 1:N0}", menu.label_wingEgg.text);
 	}
 }
