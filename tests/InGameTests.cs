@@ -130,7 +130,7 @@ public class InGameTests : HostTest
 
 	// ---- J24 game pet ----
 
-	/// <summary>The hero at x 200 heading right with his side slots 80 to his left and right, and the pet at x 400 facing right as built, with its waiting tween, idle player and three hidden effects.</summary>
+	/// <summary>The hero at x 200 heading right with his side slots 80 to his left and right, and the pet at x 400 facing right as built, with its waiting tween (looping, as the prefab's), idle player and three hidden effects.</summary>
 	static csPet Pet()
 	{
 		csPet pet = null;
@@ -142,7 +142,8 @@ public class InGameTests : HostTest
 			pet.hero = hero;
 			pet.transform.localPosition = new Vector3(400, 0, 0);
 			pet.transform.localScale = new Vector3(-1, 1, 1);
-			pet.gameObject.AddComponent<TweenTransform>().enabled = false;
+			var tt = pet.gameObject.AddComponent<TweenTransform>();
+			(tt.enabled, tt.style) = (false, UITweener.Style.Loop);
 			pet.leftPos = At(hero.gameObject, "leftPos", -80);
 			pet.rightPos = At(hero.gameObject, "rightPos", 80);
 			pet.leftPos.localScale = pet.rightPos.localScale = pet.transform.localScale;
@@ -177,14 +178,21 @@ public class InGameTests : HostTest
 		Assert.True(pet.petAni.gameObject.activeSelf);
 		Assert.Equal(1f, pet.transform.localScale.x);
 
-		Ticks(15);
-		Assert.InRange(pet.transform.position.x, 281f, 399f);
+		// The first run ends at the right slot; the looping tween keeps following the hero's turns and climb.
+		Ticks(31);
+		Assert.Equal(280f, pet.transform.position.x, 3);
 		pet.hero.heroDir = csGameManager.MOVEDIR.LEFT;
 		Ticks(31);
 		Assert.Equal(120f, pet.transform.position.x, 3);
 		Assert.Equal(-1f, pet.transform.localScale.x);
+		pet.hero.heroDir = csGameManager.MOVEDIR.RIGHT;
+		Ticks(31);
+		Assert.Equal(280f, pet.transform.position.x, 3);
+		pet.hero.transform.localPosition = new Vector3(200, 160, 0);
+		Ticks(31);
+		Assert.Equal(160f, pet.transform.position.y, 3);
 
-		Ticks(400);
+		Ticks(322);
 		Assert.Empty(effects.Where(e => e.gameObject.activeSelf));
 		Ticks(6);
 		var playing = effects.Single(e => e.gameObject.activeSelf);

@@ -1,15 +1,17 @@
 // Stand-in for NGUI's tweens: an enabled tween moves its value over frames (real time, so a paused
-// game still animates its menus), and at the end disables itself, calls onFinished and sends
-// callWhenFinished to eventReceiver. Not NGUI's code.
+// game still animates its menus). At the end a Once tween disables itself, calls onFinished and sends
+// callWhenFinished to eventReceiver; a Loop tween starts again, a PingPong tween turns back. Not NGUI's code.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
     public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
+    public enum Style { Once, Loop, PingPong }
 
     public delegate void OnFinished(UITweener tween);
 
     public Method method = Method.Linear;
+    public Style style = Style.Once;
     public float duration = 1f;
     public GameObject eventReceiver;
     public string callWhenFinished;
@@ -40,7 +42,9 @@ public abstract class UITweener : MonoBehaviour
         factor = duration > 0 ? Mathf.Clamp01(factor + direction * Time.realDeltaTime / duration) : end;
         if (Mathf.Abs(factor - end) < 1e-4f) factor = end;
         Sample(factor);
-        if (factor == end)
+        if (factor == end && style == Style.Loop) factor = 1f - end;
+        else if (factor == end && style == Style.PingPong) direction = -direction;
+        else if (factor == end)
         {
             enabled = false;
             if (onFinished != null) onFinished(this);
