@@ -84,7 +84,6 @@ public class OptionMapDrawTests : HostTest
 		Assert.Equal("on", panel.pushOnOff.spriteName);
 		Assert.Equal(82f, panel.pushOnOff.transform.localPosition.x);
 		Assert.Equal(0.4f, ((BoxCollider)panel.pushOnOff.collider).center.x);
-		Assert.Equal(new[] { true, true, true }, csSaveUserData.Instance().GetMenuOption());
 
 		panel.OnClickEffOnOff();
 		Engine.Run(0.2f);
@@ -96,9 +95,21 @@ public class OptionMapDrawTests : HostTest
 		Assert.True(menu.audio.isPlaying);
 		Assert.Equal("on", panel.bgmOnOff.spriteName);
 
+		panel.OnClickPushOnOff();
+		Engine.Run(0.2f);
+		Assert.Equal(new[] { true, true, false }, csSaveUserData.Instance().GetMenuOption());
+
 		panel.OnClickClose();
 		Engine.Run(0.5f);
 		Assert.True(panel == null);
+
+		// A restart (same save folder) reads the switches back from the save.
+		Engine.Reset();
+		OptionPanelPrefab();
+		Menu().OnClickOption();
+		Engine.Run(0.5f);
+		Assert.Equal(new[] { true, false, false }, Data.myData.menuOption);
+		Assert.Equal("off", Find<csOptionPanel>().pushOnOff.spriteName);
 	}
 
 	[Fact]
@@ -259,8 +270,11 @@ public class OptionMapDrawTests : HostTest
 		Assert.All(panel.box, b => Assert.True(b.gameObject.activeInHierarchy && !b.label_result.gameObject.activeSelf && !b.panel_resultCoin.gameObject.activeSelf && !b.panel_resultEgg.gameObject.activeSelf));
 
 		AudioSource.played.Clear();
+		var (coin, egg) = (Data.myData.coinCount, Data.myData.wingEggCount);
 		var picked = panel.box[2];
 		picked.gameObject.SendMessage("OnPress", true);
+		Assert.Equal((coin + 500, egg), (Saved().coinCount, Saved().wingEggCount));
+		Assert.Equal($"{coin + 500:N0}", menu.label_coin.text);
 		Assert.Equal("코인 500", picked.m_strResult);
 		Assert.Equal("500", picked.label_coin.text);
 		Assert.True(picked.panel_resultCoin.gameObject.activeSelf);
@@ -284,5 +298,12 @@ public class OptionMapDrawTests : HostTest
 		Assert.Equal("코인 500를 받았습니다!", popup.board.GetComponent<csPopupBoard>().label_contents.text);
 		Engine.Run(1f);
 		Assert.Single(Popups());
+
+		// A second draw on the same seed, box 1 picked: item 0 is one wing egg.
+		panel.OnClickPpopGift();
+		Random.InitState(4);
+		panel.box[1].gameObject.SendMessage("OnPress", true);
+		Assert.Equal((coin + 500, egg + 1), (Saved().coinCount, Saved().wingEggCount));
+		Assert.Equal($"{egg + 1:N0}", menu.label_wingEgg.text);
 	}
 }
