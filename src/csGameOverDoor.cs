@@ -57,8 +57,8 @@ public class csGameOverDoor : MonoBehaviour
         gameResult.transform.localPosition = new Vector3(0, -270, -4);
         gameResult.transform.localScale = new Vector3(0.1f, 0.1f, 1);
 
-        // The result keeps a csGameOver to call back; this door is none.
-        gameResult.transform.GetComponent<csGameResult>().initPanel(null);
+        // The result keeps this door to call back its showMissionPanel.
+        gameResult.transform.GetComponent<csGameResult>().initPanel(this);
 
         // The mission check comes before the mission panel, which reads its results in initPanel.
         Singleton<csCommonData>.Instance.missionCheck();

@@ -42,7 +42,7 @@ public class csGameResult : MonoBehaviour
 	
 	int m_iFlow = 0;
 
-    csGameOver goDoor;
+    MonoBehaviour goDoor;
 	
 	public AudioSource audioSource;
 	
@@ -81,8 +81,10 @@ public class csGameResult : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Flow steps: 0 is counting, 1 waits for the new-record popup, and 4 allows the buttons.
-	/// Without a new record the steps run straight through to 4.
+	/// Flow steps: 0 is counting, 1 waits for the new-record popup, 2 is the trophy step (nothing in
+	/// the run says an achievement was completed, so it passes), 3 waits for the rank-up popup after
+	/// a climb, and 4 moves the mission panel out beside the result and allows the buttons.
+	/// Without a new record or a climb the steps run straight through to 4.
 	/// </summary>
 	public void nextFlow()
 	{
@@ -94,7 +96,7 @@ public class csGameResult : MonoBehaviour
 			{
 				makeNewRecord();
 				// Returns at step 1; csNewRecord calls nextFlow again when done, which carries the
-				// flow on to 4.
+				// flow on from 1.
 				return;
 			}
 		}
@@ -107,10 +109,18 @@ public class csGameResult : MonoBehaviour
 		if ( m_iFlow == 2 )
 		{
 			m_iFlow = 3;
+
+			if ( m_bIsRankUp )
+			{
+				// csRankUpPopup calls nextFlow again when it closes.
+				rankUpFlow();
+				return;
+			}
 		}
 		
 		if ( m_iFlow == 3 )
 		{
+			goDoor.StartCoroutine("showMissionPanel");
 			m_iFlow = 4;
 		}
 	}
@@ -143,8 +153,8 @@ public class csGameResult : MonoBehaviour
 		m_iTrophyBonus = Singleton<csCommonData>.Instance.Achivement_scoreRate;
 		
 		// Bonuses are percentages: a score of 1,000 with a 10 percent trophy bonus gives 1,000 *
-		// 1.10 = 1,100.
-		resultScore = ( PlayingData.getScore ) * ( 1.0f + ( m_iToolBonus + m_iTrophyBonus ) / 100.0f );
+		// 110 / 100 = 1,100, worked in whole numbers so a whole result stays whole.
+		resultScore = ( PlayingData.getScore ) * ( 100 + m_iToolBonus + m_iTrophyBonus ) / 100;
 
 		m_iLastScore = (int)resultScore;	
 		m_iDrawScore = 0;											
@@ -163,9 +173,10 @@ public class csGameResult : MonoBehaviour
 		PlayingData.lastScore = m_iLastScore;
 		 
 		setLastRank();
+		m_bIsRankUp = PlayingData.currentRanking < PlayingData.before_ranking;
 	}
 	
-	public void initPanel(csGameOver door)
+	public void initPanel(MonoBehaviour door)
 	{
 		
 		GameObject gMgr = GameObject.FindGameObjectWithTag("GAME_MGR");

@@ -52,19 +52,20 @@ public class GameOverTests : HostTest
 	}
 
 	/// <summary>
-	/// The game scene with the player at myRanking of a rank list with these scores (the player's own entry
-	/// holds the best score), then the run's figures as the loop leaves them.
+	/// The game scene, from the menu's start button, with the player at myRanking of a rank list with these scores
+	/// (the player's own entry holds the best score), then the run's figures as the loop leaves them. Scene loads
+	/// and sounds are counted from the game scene on.
 	/// </summary>
 	static csUIMgr GameScene(int myRanking, int[] rankScores, int floor, int score, int coins)
 	{
-		Scenes.Register();
+		var menu = Menu();
 		Prefabs();
 		Data.myData.userName = "me";
 		Data.myData.bestScore = rankScores[myRanking];
 		Data.RankList = rankScores.Select((s, i) => new RankData { userName = "p" + i, score = s }).ToList();
 		Data.MyRanking = myRanking;
 		csUIMgr ui = null;
-		Engine.Build(() =>
+		Engine.RegisterScene("gameScene", () =>
 		{
 			var mgr = new GameObject("GameMgr").AddComponent<csGameManager>();
 			mgr.gameObject.tag = "GAME_MGR";
@@ -75,7 +76,11 @@ public class GameOverTests : HostTest
 			ui.pausePopup = Child<csPausePopup>(ui.gameObject, "pausePopup").gameObject;
 			ui.pausePopup.SetActive(false);
 		});
+		menu.OnClickStart();
+		for (int i = 0; i < 300 && ui == null; i++) Engine.Frame();
 		Engine.Frame();
+		Engine.LoadedScenes.Clear();
+		AudioSource.played.Clear();
 		PlayingData.floorCount = floor;
 		PlayingData.getScore = score;
 		PlayingData.getCoinCount = coins;
@@ -157,9 +162,7 @@ public class GameOverTests : HostTest
 		Assert.Equal("1,000", result.label_total_score.text);
 		Assert.False(result.audioSource.isPlaying);
 		Assert.Equal(csMainMenu.GAMESTATE.READY, csMainMenu.gState);
-
-		over.StartCoroutine(over.showMissionPanel());
-		Engine.Run(0.6f);
+		Assert.Null(Find<csRankUpPopup>());
 		Assert.Equal(232f, result.transform.localPosition.y, 3);
 		Assert.Equal(-374f, mission.transform.localPosition.y, 3);
 
@@ -205,36 +208,58 @@ public class GameOverTests : HostTest
 		Engine.Run(4.5f);
 		Assert.Equal("500", result.label_total_score.text);
 		Assert.Equal(40, Saved().totalFloorCount[0]);
+		Assert.Equal(232f, result.transform.localPosition.y, 3);
+		Assert.Equal(-374f, panels.Single(t => t.GetComponent<csMissionPanel>() != null).localPosition.y, 3);
 	}
 
 	[Fact]
-	public void A_new_record_with_the_trophy_bonus_climbs_the_ranking_is_saved_at_once_and_its_popup_hands_on_to_ready()
+	public void A_new_record_with_the_trophy_bonus_climbs_the_ranking_is_saved_at_once_and_its_popup_hands_on_to_the_rank_up_then_ready()
 	{
-		GameScene(3, new[] { 5000, 1500, 1200, 900 }, 80, 1400, 0);
-		foreach (var title in new[] { "중독", "그림자" })
+		GameScene(3, new[] { 5000, 3000, 2500, 2000 }, 47, 3200, 23);
+		foreach (var title in new[] { "중독", "그림자", "콤보 신" })
 			Data.myData.achievementsData[Array.FindIndex(Data.AchievementsData, a => a.title == title)].isComplete = true;
 
 		var result = OpenResult();
-		Assert.Equal("도구 보너스 0% 트로피 보너스 3%", result.label_bonus.text);
-		Assert.Equal(1442, PlayingData.lastScore);
-		Assert.Equal(2, PlayingData.currentRanking);
+		Assert.Equal("도구 보너스 0% 트로피 보너스 5%", result.label_bonus.text);
+		Assert.Equal(3360, PlayingData.lastScore);
+		Assert.Equal(1, PlayingData.currentRanking);
 		Assert.True(PlayingData.IsNewRecord);
 		Assert.True(result.sprite_newRecord.gameObject.activeSelf);
-		Assert.Equal("1,442", result.label_best_value.text);
-		Assert.Equal(1442, Saved().bestScore);
-		Assert.Equal(new[] { 5000, 1500, 1200, 1442 }, Data.RankList.Select(r => r.score));
+		Assert.Equal("3,360", result.label_best_value.text);
+		Assert.Equal(3360, Saved().bestScore);
+		Assert.Equal(new[] { 5000, 3000, 2500, 3360 }, Data.RankList.Select(r => r.score));
 
 		Engine.Run(3.4f);
-		Assert.Equal("1,442", result.label_total_score.text);
+		Assert.Equal("3,360", result.label_total_score.text);
 		var record = Find<csNewRecord>();
 		Assert.True(record.sprite_mask.gameObject.activeSelf);
 		Assert.Equal("new_record", Sounds().Last());
+		Assert.Null(Find<csRankUpPopup>());
 		result.onClickReady();
 		Engine.Frame();
 		Assert.Equal(0, Count("loadingScene"));
 
+		// After the record the rank-up popup fills both boards, animates and holds the flow until it closes.
 		Engine.Run(3f);
 		Assert.Null(Find<csNewRecord>());
+		var rankUp = Find<csRankUpPopup>();
+		Assert.Equal("2 me 3,360 ranking_bg1", string.Join(" ", rankUp.label_ranking_up.text, rankUp.label_userNick_up.text,
+			rankUp.label_score_up.text, rankUp.sprite_rankBg_up.spriteName));
+		Assert.Equal("3 p1 3,000", string.Join(" ", rankUp.label_ranking_down.text, rankUp.label_userNick_down.text, rankUp.label_score_down.text));
+		Assert.Equal(new Vector3(70, 70, 1), rankUp.label_ranking_up.transform.localScale);
+		Assert.True(rankUp.panel_popup.gameObject.activeSelf);
+		Assert.NotNull(rankUp.panel_trophy.GetComponentInChildren<csGsScriptExData>());
+		result.onClickReady();
+		Engine.Frame();
+		Assert.Equal(0, Count("loadingScene"));
+		Assert.Equal(-270f, result.transform.localPosition.y, 3);
+
+		rankUp.OnClickOk();
+		Engine.Run(0.5f);
+		Assert.Null(Find<csRankUpPopup>());
+		Engine.Run(0.6f);
+		Assert.Equal(232f, result.transform.localPosition.y, 3);
+		Assert.Equal(-374f, Find<csMissionPanel>().transform.localPosition.y, 3);
 		result.onClickReady();
 		Assert.Equal(csMainMenu.GAMESTATE.READY, csMainMenu.gState);
 		RunToMenu();
@@ -265,33 +290,6 @@ public class GameOverTests : HostTest
 		Assert.Null(Find<csTrophyPopup>());
 		Assert.NotEqual("300", result.label_total_score.text);
 		result.onClickMain();
-		Engine.Frame();
-		Assert.Equal(1, Count("loadingScene"));
-	}
-
-	[Fact]
-	public void Rank_up_popup_fills_both_boards_and_its_close_hands_on_the_flow()
-	{
-		GameScene(3, new[] { 5000, 1500, 1200, 900 }, 80, 1300, 0);
-		var result = OpenResult();
-		result.rankUpFlow();
-		Engine.Run(0.2f);
-		var rankUp = Find<csRankUpPopup>();
-		Assert.Equal("3 me 1,300 ranking_bg1", string.Join(" ", rankUp.label_ranking_up.text, rankUp.label_userNick_up.text,
-			rankUp.label_score_up.text, rankUp.sprite_rankBg_up.spriteName));
-		Assert.Equal("4 p2 1,200", string.Join(" ", rankUp.label_ranking_down.text, rankUp.label_userNick_down.text, rankUp.label_score_down.text));
-		Assert.Equal(new Vector3(70, 70, 1), rankUp.label_ranking_up.transform.localScale);
-		Assert.True(rankUp.panel_popup.gameObject.activeSelf);
-		Engine.Run(0.3f);
-		Assert.NotNull(rankUp.panel_trophy.GetComponentInChildren<csGsScriptExData>());
-
-		rankUp.OnClickOk();
-		Engine.Run(0.5f);
-		Assert.Null(Find<csRankUpPopup>());
-		// The run is also a new record: the flow it hands on to opens that popup, then the buttons work.
-		Assert.NotNull(Find<csNewRecord>());
-		Engine.Run(3f);
-		result.onClickReady();
 		Engine.Frame();
 		Assert.Equal(1, Count("loadingScene"));
 	}
