@@ -6,48 +6,12 @@ using Xunit;
 /// csShopTitleScript, csShopIcon) and J12 Popups (csPopup with csPopupBoard).</summary>
 public class ShopPopupTests : HostTest
 {
-	static readonly string[] tabs = { "1. pfInappPanelGold", "2. pfInappPanelCoin", "3. pfInappPanelWing" };
-
-	/// <summary>Registers pfInappPanel: the shop tagged POPUP_INAPP, sliding up with a TweenPosition that reports endMove,
-	/// a title played by csShopTitleScript and three tab panels of purchase buttons Button_1..Button_5.</summary>
-	static void ShopPrefab()
-	{
-		Prefab("Prefabs/UI_MENU/menupanel/pfInappPanel", () =>
-		{
-			var shop = new GameObject("pfInappPanel").AddComponent<csInappPanel>();
-			shop.gameObject.tag = "POPUP_INAPP";
-			shop.transform.localPosition = new Vector3(0, -800, 0);
-			var tp = shop.gameObject.AddComponent<TweenPosition>();
-			tp.enabled = false;
-			tp.from = new Vector3(0, -800, 0);
-			tp.duration = 0.3f;
-			tp.eventReceiver = shop.gameObject;
-			tp.callWhenFinished = "endMove";
-			var title = Child<csShopTitleScript>(shop.gameObject, "title");
-			title.gameObject.AddComponent<csGsScript2>();
-			title.sprite0 = Child<UISprite>(title.gameObject, "title0");
-			title.sprite1 = Child<UISprite>(title.gameObject, "title1");
-			title.sprite2 = Child<UISprite>(title.gameObject, "title2");
-			foreach (var tab in tabs)
-			{
-				var panel = new GameObject(tab);
-				panel.transform.parent = shop.transform;
-				for (int i = 1; i <= 5; i++) Child<UIImageButton>(panel, "Button_" + i);
-			}
-			return shop.gameObject;
-		});
-	}
-
 	static csMainMenu ShopMenu()
 	{
 		PopupPrefab();
 		ShopPrefab();
 		return Menu();
 	}
-
-	static csInappPanel Shop() { return (csInappPanel)Object.FindObjectOfType(typeof(csInappPanel)); }
-
-	static GameObject Tab(int index) { return Shop().transform.Find(tabs[index]).gameObject; }
 
 	static void Buy(int tab, int button) { Shop().ClickPurchaseButton(Tab(tab).transform.Find("Button_" + button).gameObject); }
 
