@@ -126,7 +126,7 @@ public class SelHeroPanel : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// A coin purchase sets only hero_gain and does not call BinarySerialize here.
+	/// A coin purchase sets only hero_gain; changeSelectedHero saves it with the selection.
 	/// </summary>
 	public void clickBuyHeroCoin(){
 		if(Singleton<csCommonData>.Instance.myData.coinCount>=Singleton<csCommonData>.Instance.HeroPriceCoin[_selectedCardIndex]){
@@ -157,6 +157,7 @@ public class SelHeroPanel : MonoBehaviour {
 		transform.Find("DraggablePanel/UIGrid/card "+_selectedCardIndex).GetComponent<HeroCard>().setCard();
 		panel_heroInfo.setInfo(index);
 		setCurrentHeroInfo(true);
+		Singleton<csCommonData>.Instance.UserData.BinarySerialize<MyData>(Singleton<csCommonData>.Instance.myData);
 	}
 	
 	private void setCurrentHeroInfo(bool changeHeroCos){

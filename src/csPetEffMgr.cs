@@ -137,6 +137,6 @@ public class csPetEffMgr : MonoBehaviour {
     }
     public void OnClickChangeEff2()
     {
-        
+        OnClickChangeEff1();
     }
 }

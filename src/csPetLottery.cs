@@ -80,7 +80,7 @@ public class csPetLottery : MonoBehaviour {
         }
         else {
             Singleton<csCommonData>.Instance.Popup_currentStr = Singleton<csCommonData>.Instance.StringValue["noGold"];
-            Singleton<csCommonData>.Instance.makePopup(csCommonData.POPUP_ID.POPID_NOCOIN, this.transform.parent.GetComponent<csSelPetPanel>().menuMgr.panel_popup);
+            Singleton<csCommonData>.Instance.makePopup(csCommonData.POPUP_ID.POPID_NOGOLD, this.transform.parent.GetComponent<csSelPetPanel>().menuMgr.panel_popup);
         }
     }
 }

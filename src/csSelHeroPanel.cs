@@ -201,6 +201,7 @@ public class csSelHeroPanel : MonoBehaviour
 		
 		
 		setCurrentHeroInfo(true);
+		csCommonData.Instance.UserData.BinarySerialize<MyData>(csCommonData.Instance.myData);
 	}
 	
 	void setCurrentHeroInfo(bool changeHeroCos)
@@ -253,7 +254,7 @@ public class csSelHeroPanel : MonoBehaviour
 		{
 			menuMgr.updateGold(-(csCommonData.Instance.HeroPriceGold[m_iFocus]));
 			// Gold purchase sets both hero_open and hero_gain and saves to disk. The coin path
-			// below sets only hero_gain and does not save here.
+			// below sets only hero_gain; changeSelectedHero saves it with the selection.
 			csCommonData.Instance.myData.hero_open[m_iFocus] = true;
 			csCommonData.Instance.myData.hero_gain[m_iFocus] = true;
 			
@@ -365,6 +366,7 @@ public class csSelHeroPanel : MonoBehaviour
 			heroCard[(m_iFocus%HEROCARD_NUM)].setCard();
 			
 			panel_heroInfo.setRelayOn();
+			csCommonData.Instance.UserData.BinarySerialize<MyData>(csCommonData.Instance.myData);
 
 		}
 	}

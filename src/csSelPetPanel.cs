@@ -280,6 +280,7 @@ public class csSelPetPanel : MonoBehaviour {
 			}
 			else panel_petInfo.setInfo(index);
 			setCurrentPetInfo();
+			Singleton<csCommonData>.Instance.UserData.BinarySerialize<MyData>(Singleton<csCommonData>.Instance.myData);
 		}
 	}
 

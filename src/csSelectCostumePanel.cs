@@ -338,7 +338,7 @@ public class csSelectCostumePanel : MonoBehaviour
 	}
 	public void clickSell()
 	{
-		// The sale message always shows 50 as the amount.
+		// The sale message shows the 50 coins that sellYes pays.
 		string costumeStr = ("[" + label_infoName.text + "]\n \n" + Singleton<csCommonData>.Instance.StringValue["sell_equipment"].Replace("???", string.Empty + 50));
 		Singleton<csCommonData>.Instance.Popup_currentStr = costumeStr;
 		GameObject popup_obj = (GameObject)Instantiate(Resources.Load("Prefabs/popup/pfPopup"));
@@ -351,26 +351,54 @@ public class csSelectCostumePanel : MonoBehaviour
 
 	}
 	/// <summary>
-	/// Selling only marks the slot empty (basic[0] = -1); the equip index and any coins are left
-	/// unchanged here.
+	/// Selling marks the slot empty (basic[0] = -1) and pays 50 coins. Selling the worn costume
+	/// leaves its kind unworn: equip index -1, and the default costume 0 on the hero.
 	/// </summary>
 	public void sellYes()
 	{
 		if (m_iCostumeKind == 0)
 		{
 			Singleton<csCommonData>.Instance.myData.hatSlot[m_iFocus].basic[0] = -1;
+			if (Singleton<csCommonData>.Instance.myData.equipIndexHat == m_iFocus)
+			{
+				Singleton<csCommonData>.Instance.myData.equipIndexHat = -1;
+				Singleton<csCommonData>.Instance.myData.hatNum = 0;
+				menuMgr.menuHero.changeHeroHat(0);
+				setCurrentCosInfo();
+			}
 		}
 		else if(m_iCostumeKind == 1)
 		{
 			Singleton<csCommonData>.Instance.myData.bodySlot[m_iFocus].basic[0] = -1;
+			if (Singleton<csCommonData>.Instance.myData.equipIndexBody == m_iFocus)
+			{
+				Singleton<csCommonData>.Instance.myData.equipIndexBody = -1;
+				Singleton<csCommonData>.Instance.myData.bodyNum = 0;
+				menuMgr.menuHero.changeHeroBody(0);
+				setCurrentCosInfo();
+			}
 		}
 		else if(m_iCostumeKind == 2)
 		{
 			Singleton<csCommonData>.Instance.myData.mantoSlot[m_iFocus].basic[0] = -1;
+			if (Singleton<csCommonData>.Instance.myData.equipIndexManto == m_iFocus)
+			{
+				Singleton<csCommonData>.Instance.myData.equipIndexManto = -1;
+				Singleton<csCommonData>.Instance.myData.mantoNum = 0;
+				menuMgr.menuHero.changeHeroManto(0);
+				setCurrentCosInfo();
+			}
 		}
 		else if(m_iCostumeKind == 3)
 		{
 			Singleton<csCommonData>.Instance.myData.shoesSlot[m_iFocus].basic[0] = -1;
+			if (Singleton<csCommonData>.Instance.myData.equipIndexShoes == m_iFocus)
+			{
+				Singleton<csCommonData>.Instance.myData.equipIndexShoes = -1;
+				Singleton<csCommonData>.Instance.myData.legNum = 0;
+				menuMgr.menuHero.changeHeroShoes(0);
+				setCurrentCosInfo();
+			}
 		}
 
 		for (int i = 0 ; i < COUNTPERPAGE ; i++)
@@ -378,6 +406,7 @@ public class csSelectCostumePanel : MonoBehaviour
 			costumeIcon[i].setIcon();
 		}
 		panel_info.gameObject.SetActiveRecursively(false);
+		menuMgr.updateCoin(50);
 	}
 	
 	/// <summary>
@@ -439,7 +468,7 @@ public class csSelectCostumePanel : MonoBehaviour
 			lastIndex = Singleton<csCommonData>.Instance.myData.equipIndexHat;
 			Singleton<csCommonData>.Instance.myData.equipIndexHat = m_iFocus;
 			Singleton<csCommonData>.Instance.myData.hatNum = Singleton<csCommonData>.Instance.myData.hatSlot[Singleton<csCommonData>.Instance.myData.equipIndexHat].basic[0];
-			if (lastIndex / COUNTPERPAGE == current_page) costumeIcon[lastIndex % COUNTPERPAGE].setIcon();
+			if (lastIndex >= 0 && lastIndex / COUNTPERPAGE == current_page) costumeIcon[lastIndex % COUNTPERPAGE].setIcon();
 			// Only costume numbers below 12 are passed to the hero model; higher numbers are
 			// stored but not shown.
 			if (Singleton<csCommonData>.Instance.myData.hatNum < COUNTPERPAGE) menuMgr.menuHero.changeHeroHat(Singleton<csCommonData>.Instance.myData.hatNum);
@@ -449,7 +478,7 @@ public class csSelectCostumePanel : MonoBehaviour
 			lastIndex = Singleton<csCommonData>.Instance.myData.equipIndexBody;
 			Singleton<csCommonData>.Instance.myData.equipIndexBody = m_iFocus;
 			Singleton<csCommonData>.Instance.myData.bodyNum = Singleton<csCommonData>.Instance.myData.bodySlot[Singleton<csCommonData>.Instance.myData.equipIndexBody].basic[0];
-			if (lastIndex / COUNTPERPAGE == current_page) costumeIcon[lastIndex % COUNTPERPAGE].setIcon();
+			if (lastIndex >= 0 && lastIndex / COUNTPERPAGE == current_page) costumeIcon[lastIndex % COUNTPERPAGE].setIcon();
 			if (Singleton<csCommonData>.Instance.myData.bodyNum < COUNTPERPAGE) menuMgr.menuHero.changeHeroBody(Singleton<csCommonData>.Instance.myData.bodyNum);
 		}
 		else if(this.m_iCostumeKind == 2) 
@@ -457,7 +486,7 @@ public class csSelectCostumePanel : MonoBehaviour
 			lastIndex = Singleton<csCommonData>.Instance.myData.equipIndexManto;
 			Singleton<csCommonData>.Instance.myData.equipIndexManto = m_iFocus;
 			Singleton<csCommonData>.Instance.myData.mantoNum = Singleton<csCommonData>.Instance.myData.mantoSlot[Singleton<csCommonData>.Instance.myData.equipIndexManto].basic[0];
-			if (lastIndex / COUNTPERPAGE == current_page) costumeIcon[lastIndex % COUNTPERPAGE].setIcon();
+			if (lastIndex >= 0 && lastIndex / COUNTPERPAGE == current_page) costumeIcon[lastIndex % COUNTPERPAGE].setIcon();
 			// For manto and shoes the threshold for changing the hero model is 8, not 12.
 			if (Singleton<csCommonData>.Instance.myData.mantoNum < 8) menuMgr.menuHero.changeHeroManto(Singleton<csCommonData>.Instance.myData.mantoNum);
 		}
@@ -466,12 +495,13 @@ public class csSelectCostumePanel : MonoBehaviour
 			lastIndex = Singleton<csCommonData>.Instance.myData.equipIndexShoes;
 			Singleton<csCommonData>.Instance.myData.equipIndexShoes = m_iFocus;
 			Singleton<csCommonData>.Instance.myData.legNum = Singleton<csCommonData>.Instance.myData.shoesSlot[Singleton<csCommonData>.Instance.myData.equipIndexShoes].basic[0];
-			if (lastIndex / COUNTPERPAGE == current_page) costumeIcon[lastIndex % COUNTPERPAGE].setIcon();
+			if (lastIndex >= 0 && lastIndex / COUNTPERPAGE == current_page) costumeIcon[lastIndex % COUNTPERPAGE].setIcon();
 			if (Singleton<csCommonData>.Instance.myData.legNum < 8) menuMgr.menuHero.changeHeroShoes(Singleton<csCommonData>.Instance.myData.legNum);
 		}
 		
 		costumeIcon[m_iFocus % COUNTPERPAGE].setIcon();
 		setCurrentCosInfo();
+		Singleton<csCommonData>.Instance.UserData.BinarySerialize<MyData>(Singleton<csCommonData>.Instance.myData);
 	}
 	
 	/// <summary>
@@ -511,13 +541,13 @@ public class csSelectCostumePanel : MonoBehaviour
 		else
 		{
 			Singleton<csCommonData>.Instance.Popup_currentStr = Singleton<csCommonData>.Instance.StringValue["noCoin"];
-			Singleton<csCommonData>.Instance.makePopup(csCommonData.POPUP_ID.POPID_NOGOLD, menuMgr.panel_popup);
+			Singleton<csCommonData>.Instance.makePopup(csCommonData.POPUP_ID.POPID_NOCOIN, menuMgr.panel_popup);
 		}
 		Singleton<csCommonData>.Instance.playSound(0);
 	}
 	/// <summary>
-	/// Shows the equipped item of the open tab. data stays null if the equipped manto or shoes slot
-	/// is empty, and the addOn reads below then fail.
+	/// Shows the equipped item of the open tab. data stays null when nothing of the kind is worn
+	/// (equip index -1, or an empty manto or shoes slot), and the board is left empty.
 	/// </summary>
 	public void setCurrentEquipEff()
 	{
@@ -529,28 +559,28 @@ public class csSelectCostumePanel : MonoBehaviour
 		
 		CostumeData data = null;
 		
-		if (m_iCostumeKind == 0)
+		if (m_iCostumeKind == 0 && Singleton<csCommonData>.Instance.myData.equipIndexHat >= 0)
 		{
 			invenIndex = Singleton<csCommonData>.Instance.myData.equipIndexHat;
 			data = Singleton<csCommonData>.Instance.myData.hatSlot[invenIndex];
 			costumeName = Singleton<csCommonData>.Instance.StringValue["hatName" + data.basic[0]];
 			iconName    = "icon_hat"  + data.basic[0];
 		}
-		else if(m_iCostumeKind == 1)
+		else if(m_iCostumeKind == 1 && Singleton<csCommonData>.Instance.myData.equipIndexBody >= 0)
 		{
 			invenIndex = Singleton<csCommonData>.Instance.myData.equipIndexBody;
 			data = Singleton<csCommonData>.Instance.myData.bodySlot[invenIndex];
 			costumeName = Singleton<csCommonData>.Instance.StringValue["bodyName" + data.basic[0]];
 			iconName    = "icon_body" + data.basic[0];
 		}
-		else if(m_iCostumeKind == 2 && Singleton<csCommonData>.Instance.myData.mantoSlot[Singleton<csCommonData>.Instance.myData.equipIndexManto].basic[0] >= 0)
+		else if(m_iCostumeKind == 2 && Singleton<csCommonData>.Instance.myData.equipIndexManto >= 0 && Singleton<csCommonData>.Instance.myData.mantoSlot[Singleton<csCommonData>.Instance.myData.equipIndexManto].basic[0] >= 0)
 		{
 			invenIndex = Singleton<csCommonData>.Instance.myData.equipIndexManto;
 			data = Singleton<csCommonData>.Instance.myData.mantoSlot[invenIndex];
 			costumeName = Singleton<csCommonData>.Instance.StringValue["mantoName" + data.basic[0]];
 			iconName    = "icon_manto"  + data.basic[0];
 		}
-		else if(m_iCostumeKind == 3 && Singleton<csCommonData>.Instance.myData.shoesSlot[Singleton<csCommonData>.Instance.myData.equipIndexShoes].basic[0] >= 0)
+		else if(m_iCostumeKind == 3 && Singleton<csCommonData>.Instance.myData.equipIndexShoes >= 0 && Singleton<csCommonData>.Instance.myData.shoesSlot[Singleton<csCommonData>.Instance.myData.equipIndexShoes].basic[0] >= 0)
 		{
 			invenIndex = Singleton<csCommonData>.Instance.myData.equipIndexShoes;
 			data = Singleton<csCommonData>.Instance.myData.shoesSlot[invenIndex];
@@ -562,20 +592,20 @@ public class csSelectCostumePanel : MonoBehaviour
 		label_equipEff1.text = string.Empty;
 		label_equipEff2.text = string.Empty;
 		
-		if (data.addOn1[0] >= 0)
+		if (data != null && data.addOn1[0] >= 0)
 		{
 			adjectiveStr   = Singleton<csCommonData>.Instance.StringValue["adjective0_" + data.addOn1[0]] + " ";
 			label_equipEff1.text = getCostuemEffStr(data.addOn1[1], data.addOn1[2]);
 		}
 
-		if (data.addOn2[0] >= 0)
+		if (data != null && data.addOn2[0] >= 0)
 		{
 			adjectiveStr2  = Singleton<csCommonData>.Instance.StringValue["adjective1_" + data.addOn2[0]] + " ";
 			label_equipEff2.text = getCostuemEffStr(data.addOn2[1], data.addOn2[2]);
 		}
 		
 		label_equipCosName.text = "[603b00]" + adjectiveStr2 + adjectiveStr + costumeName + "[-]";
-		label_equipEff0.text = getCostuemEffStr(data.basic[1], data.basic[2]);
+		if (data != null) label_equipEff0.text = getCostuemEffStr(data.basic[1], data.basic[2]);
 
 		sprite_equipIcon.spriteName = iconName;
 		sprite_equipIcon.MakePixelPerfect();
@@ -652,5 +682,6 @@ public class csSelectCostumePanel : MonoBehaviour
 		
 		setInfoPanel();
 		if (isUpgreadedIndex) setCurrentCosInfo();
+		Singleton<csCommonData>.Instance.UserData.BinarySerialize<MyData>(Singleton<csCommonData>.Instance.myData);
 	}
 }

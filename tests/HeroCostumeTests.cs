@@ -125,16 +125,16 @@ public class HeroCostumeTests : HostTest
 		panel.clickBuyHeroGold();
 		Assert.Equal(70, Saved().goldCount);
 		Assert.True(Saved().hero_open[1] && Saved().hero_gain[1]);
-		Assert.Equal(new[] { 1, -1 }, new[] { My.selectedHero, My.selectedRelay });
+		Assert.Equal(new[] { 1, -1 }, new[] { Saved().selectedHero, Saved().selectedRelay });
 		Assert.Equal("루루", menu.label_heroName.text);
 		Engine.Run(1f);
 		Assert.Equal("루루", panel.label_currentHeroName.text);
 
 		Press(panel.heroCard[0]);
 		panel.OnClickRelay();
-		Assert.Equal(0, My.selectedRelay);
+		Assert.Equal(0, Saved().selectedRelay);
 		panel.clickSelectHero();
-		Assert.Equal(new[] { 0, 1 }, new[] { My.selectedHero, My.selectedRelay });
+		Assert.Equal(new[] { 0, 1 }, new[] { Saved().selectedHero, Saved().selectedRelay });
 
 		var ok = LevelUp<csLevelUpOkPanel>(panel);
 		Assert.Equal(new[] { 400, 2 }, new[] { Saved().coinCount, Saved().hero_lv[0] });
@@ -173,8 +173,8 @@ public class HeroCostumeTests : HostTest
 		Press(cards[1]);
 		Assert.True(info.button_buy.gameObject.activeSelf && !info.button_buy_direct.gameObject.activeSelf);
 		panel.clickBuyHeroCoin();
-		Assert.Equal(new[] { 500, 1 }, new[] { My.coinCount, My.selectedHero });
-		Assert.True(My.hero_gain[1]);
+		Assert.Equal(new[] { 500, 1 }, new[] { Saved().coinCount, Saved().selectedHero });
+		Assert.True(Saved().hero_gain[1]);
 		Assert.True(cards[1].transform.Find("selected_icon").gameObject.activeSelf);
 		Assert.False(cards[0].transform.Find("selected_icon").gameObject.activeSelf);
 
@@ -183,6 +183,11 @@ public class HeroCostumeTests : HostTest
 		Assert.StartsWith("hero1_0", ok._heroAnimation._sprite.spriteName);
 		menu.OnClickSelHero();
 		Assert.False(panel.gameObject.activeSelf);
+
+		// A restart on the same save.
+		Engine.Reset();
+		Assert.Equal("루루", Menu().label_heroName.text);
+		Assert.True(My.hero_gain[1]);
 	}
 
 	[Fact]
@@ -320,7 +325,7 @@ public class HeroCostumeTests : HostTest
 		Assert.True(panel.panel_info.gameObject.activeSelf);
 		Assert.Equal("icon_hat5|Lv 2|공격력 +4|스피드 +10", panel.sprite_infoIcon.spriteName + "|" + panel.label_infoLv.text + "|" + panel.label_infoEff0.text + "|" + panel.label_infoEff1.text);
 		panel.clickEquip();
-		Assert.Equal(new[] { 3, 5 }, new[] { My.equipIndexHat, My.hatNum });
+		Assert.Equal(new[] { 3, 5 }, new[] { Saved().equipIndexHat, Saved().hatNum });
 		Assert.Equal("hero_5", Worn(menu, "hat"));
 		Assert.Equal("cos_icon_bg0 cos_icon_bg1", panel.costumeIcon[3].sprite_bg.spriteName + " " + panel.costumeIcon[0].sprite_bg.spriteName);
 		Engine.Run(1f);
@@ -332,26 +337,53 @@ public class HeroCostumeTests : HostTest
 		Press(panel.costumeIcon[3]);
 		My.coinCount = 1000;
 		panel.OnClickBuyButton();
-		Assert.Equal(new[] { 300, 3, 5 }, new[] { My.coinCount, My.equipIndexManto, My.mantoNum });
+		Assert.Equal(new[] { 300, 3, 5 }, new[] { Saved().coinCount, Saved().equipIndexManto, Saved().mantoNum });
 		Assert.Equal("hero_5", Worn(menu, "manto"));
 		Engine.Run(1f);
 		Assert.Equal("[603b00]강한 보라 망토[-]", panel.label_equipCosName.text);
 
 		panel.clickGoUpgrade();
 		panel.GetComponentInChildren<csCosutmeUpgradePanel>().OnClickUpgradeSpecial();
-		Assert.Equal(new[] { 5, 1, 5, 13, 3 }, My.mantoSlot[3].basic.Append(My.mantoSlot[3].addOn1[2]).Append(My.mantoSlot[3].lv));
+		var manto = Saved().mantoSlot[3];
+		Assert.Equal(new[] { 5, 1, 5, 13, 3 }, manto.basic.Append(manto.addOn1[2]).Append(manto.lv));
 		Assert.Equal("Lv 3", panel.label_infoLv.text);
 
 		Press(panel.costumeIcon[0]);
 		panel.clickSell();
 		Engine.Run(0.5f);
 		panel.GetComponentInChildren<csPopup>().onClickButtonYes();
-		Assert.Equal(-1, My.mantoSlot[0].basic[0]);
+		Assert.Equal(new[] { -1, 350 }, new[] { Saved().mantoSlot[0].basic[0], Saved().coinCount });
 		Assert.False(panel.panel_info.gameObject.activeSelf || panel.costumeIcon[0].sprite_icon.gameObject.activeSelf);
+
+		// Selling the worn hat: nothing of the kind is worn, the hero wears costume 0, paid and saved.
+		panel.OnClickTabHat();
+		Engine.Run(1f);
+		Press(panel.costumeIcon[3]);
+		panel.clickSell();
+		Engine.Run(0.5f);
+		panel.GetComponentInChildren<csPopup>().onClickButtonYes();
+		Engine.Run(1f);
+		Assert.Equal("", panel.sprite_equipIcon.spriteName);
+		panel.OnClickTabBody();
+		Engine.Run(1f);
+		panel.OnClickTabHat();
+		Engine.Run(1f);
+		Assert.Equal(new[] { -1, 0, 400 }, new[] { Saved().equipIndexHat, Saved().hatNum, Saved().coinCount });
+		Assert.Equal("hero_0 [603b00][-] ", Worn(menu, "hat") + " " + panel.label_equipCosName.text + " " + panel.sprite_equipIcon.spriteName);
+		Press(panel.costumeIcon[0]);
+		panel.clickEquip();
+		Assert.Equal(0, Saved().equipIndexHat);
 
 		panel.OnClickClose();
 		Engine.Run(1f);
 		Assert.True(panel == null && menu.obj_bg.activeSelf);
+		Assert.Null(menu.panel_popup.GetComponentInChildren<csInfoPanel>());
+
+		// A restart on the same save.
+		Engine.Reset();
+		menu = Menu();
+		Assert.Equal(new[] { 3, 5, 3 }, new[] { My.equipIndexManto, My.mantoNum, My.mantoSlot[3].lv });
+		Assert.Equal("hero_0 hero_5", Worn(menu, "hat") + " " + Worn(menu, "manto"));
 	}
 
 	[Fact]
@@ -371,6 +403,11 @@ public class HeroCostumeTests : HostTest
 		panel.OnClickBuyButton();
 		Assert.Equal(Str("noCoin"), Popup());
 		Assert.Equal(new[] { 1499, 0 }, new[] { My.coinCount, My.equipIndexHat });
+		ShopPrefab();
+		Engine.Run(0.5f);
+		Popups().Last().onClickButtonYes();
+		Engine.Run(1f);
+		Assert.True(Tab(1).activeSelf && !Tab(0).activeSelf);
 		panel.OnClickNextPage();
 		Assert.Equal("icon_hat0", panel.costumeIcon[0].sprite_icon.spriteName);
 	}

@@ -143,7 +143,7 @@ public class PetTests : HostTest
 		Assert.True(open.button_select.gameObject.activeSelf);
 		panel.OnClickSelectPet();
 		Engine.Run(1);
-		Assert.Equal(5, Common.myData.selectedPet);
+		Assert.Equal(5, Saved().selectedPet);
 		Assert.Equal("board0", info.sprite_bg.spriteName);
 		Assert.False(open.button_select.gameObject.activeSelf);
 		Assert.Equal("icon_bg1 icon_bg0", panel.petIcon[0].sprite_bg.spriteName + " " + panel.petIcon[5].sprite_bg.spriteName);
@@ -157,6 +157,10 @@ public class PetTests : HostTest
 		Assert.True(menu.obj_bg.activeSelf);
 		Assert.False(GameObject.FindGameObjectWithTag("UI_MASK_SCROLL").collider.enabled);
 		Assert.Empty(All<csInfoPanel>(menu.panel_popup));
+
+		// A restart on the same save.
+		Engine.Reset();
+		Assert.Equal("펭귄", Menu().menuPet.label_name.text);
 	}
 
 	[Fact]
@@ -234,6 +238,8 @@ public class PetTests : HostTest
 
 		mgr.OnClickChangeEff1();
 		Assert.Single(All<csPetEffLottery>(mgr));
+		mgr.OnClickChangeEff2();
+		Assert.Equal(2, All<csPetEffLottery>(mgr).Length);
 		mgr.OnClickClose();
 		Engine.Run(0.5f);
 		Assert.True(mgr == null);
@@ -354,6 +360,10 @@ public class PetTests : HostTest
 		Assert.Equal(9, Common.myData.goldCount);
 		Assert.Equal(Common.StringValue["noGold"], Popups().Single().board.GetComponent<csPopupBoard>().label_contents.text);
 		Assert.True(lottery != null);
+		ShopPrefab();
+		Popups().Single().onClickButtonYes();
+		Engine.Run(1);
+		Assert.True(Tab(0).activeSelf && !Tab(1).activeSelf);
 
 		lottery.OnClickClose();
 		Engine.Run(1);
