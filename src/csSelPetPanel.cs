@@ -282,6 +282,7 @@ public class csSelPetPanel : MonoBehaviour {
 				panel_petInfo.setInfo(index);
 			}
 			setCurrentPetInfo();
+			Singleton<csCommonData>.Instance.UserData.BinarySerialize<MyData>(Singleton<csCommonData>.Instance.myData);
 		}
 	}
 
