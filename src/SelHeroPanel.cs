@@ -105,14 +105,13 @@ public class SelHeroPanel : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// A gold purchase sets both hero_open and hero_gain and saves the data at once.
+	/// A gold purchase sets both hero_open and hero_gain; changeSelectedHero saves them with the selection.
 	/// </summary>
 	public void clickBuyHeroGold(){
 		if(Singleton<csCommonData>.Instance.myData.goldCount>=Singleton<csCommonData>.Instance.HeroPriceGold[_selectedCardIndex]){
 			menuMgr.updateGold(-Singleton<csCommonData>.Instance.HeroPriceGold[_selectedCardIndex]);
 			Singleton<csCommonData>.Instance.myData.hero_open[_selectedCardIndex] = true;
 			Singleton<csCommonData>.Instance.myData.hero_gain[_selectedCardIndex] = true;
-			Singleton<csCommonData>.Instance.UserData.BinarySerialize<MyData>(Singleton<csCommonData>.Instance.myData);
 			changeSelectedHero(_selectedCardIndex);
 			
 			Singleton<csCommonData>.Instance.Popup_currentStr = Singleton<csCommonData>.Instance.StringValue["heroBuySucc"];

@@ -253,12 +253,11 @@ public class csSelHeroPanel : MonoBehaviour
 		if(csCommonData.Instance.myData.goldCount >= csCommonData.Instance.HeroPriceGold[m_iFocus])
 		{
 			menuMgr.updateGold(-(csCommonData.Instance.HeroPriceGold[m_iFocus]));
-			// Gold purchase sets both hero_open and hero_gain and saves to disk. The coin path
-			// below sets only hero_gain; changeSelectedHero saves it with the selection.
+			// Gold purchase sets both hero_open and hero_gain, the coin path below only hero_gain;
+			// changeSelectedHero saves them with the selection.
 			csCommonData.Instance.myData.hero_open[m_iFocus] = true;
 			csCommonData.Instance.myData.hero_gain[m_iFocus] = true;
 			
-			csCommonData.Instance.UserData.BinarySerialize<MyData>(csCommonData.Instance.myData);
 			changeSelectedHero(m_iFocus);
 			
 			csCommonData.Instance.Popup_currentStr = csCommonData.Instance.StringValue["heroBuySucc"];
