@@ -183,23 +183,30 @@ public class csMainMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Called by a gift row after its popup text is built: the gift is credited by its item index
-	/// (0 wing egg, 1 gold, 2 coin, as the trophy reward kinds), taken out of GiftData, and the
-	/// inbox is rebuilt.
+	/// Called by a gift row after its popup text is built: the gift is credited by its item index,
+	/// taken out of GiftData, and the inbox is rebuilt.
 	/// </summary>
 	public void receiveGift(int index) {
 		GiftItemData gift = commonData.GiftData[index];
-		if(gift.itemIndex == 0) {
-			updateWingEgg(gift.itemCount);
-		} else if(gift.itemIndex == 1) {
-			updateGold(gift.itemCount);
-		} else if(gift.itemIndex == 2) {
-			updateCoin(gift.itemCount);
-		}
+		creditItem(gift.itemIndex, gift.itemCount);
 
 		commonData.GiftData.RemoveAt(index);
 
 		msgPanel.updateList();
+	}
+
+	/// <summary>
+	/// Credits count of an item (0 wing egg, 1 gold, 2 coin, as the trophy reward kinds); other
+	/// items credit nothing.
+	/// </summary>
+	public void creditItem(int item, int count) {
+		if(item == 0) {
+			updateWingEgg(count);
+		} else if(item == 1) {
+			updateGold(count);
+		} else if(item == 2) {
+			updateCoin(count);
+		}
 	}
 
 	public void OnClickTrophy() {

@@ -124,14 +124,11 @@ public class csPpopPanel : MonoBehaviour {
 					}
 		}
 		box[index].openBox(kind[index], gift_val[index]);
-		// Only the picked box is credited, an item as the gift inbox credits it (0 wing egg, 1 gold
-		// bar, 2 coin; 3 and 4 nothing).
+		// Only the picked box is credited, one item as the gift inbox credits it.
 		csMainMenu menuMgr = GameObject.FindGameObjectWithTag("MAIN_MENU").GetComponent<csMainMenu>();
 		if(kind[index]==0)	menuMgr.updateCoin(gift_val[index]);
 		else if(kind[index]==1)	menuMgr.updateWingEgg(gift_val[index]);
-		else if(kind[index]==2 && gift_val[index]==0)	menuMgr.updateWingEgg(1);
-		else if(kind[index]==2 && gift_val[index]==1)	menuMgr.updateGold(1);
-		else if(kind[index]==2 && gift_val[index]==2)	menuMgr.updateCoin(1);
+		else if(kind[index]==2)	menuMgr.creditItem(gift_val[index], 1);
 		
 		sprite_spin.transform.localPosition = box[index].transform.localPosition;
 		sprite_spin.gameObject.active = true;
