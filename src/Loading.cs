@@ -42,13 +42,12 @@ public class Loading : MonoBehaviour {
 			if(m_bIsLoading){
 				float value = csLoadingMgr.getProgress();
 				if(value<1.0f){
-					// When real progress is ahead of the display, the display jumps to it; pValue
-					// is set first, so the step below works out to zero and falls back to the 0.01
-					// minimum.
+					// When real progress is ahead of the display, the step becomes a third of the
+					// gap (0.01 to 0.05) and the display jumps to it.
 					if(pValue<value)
 					{
-						pValue = value;
 						m_fAmount = (value - pValue)/3.0f;
+						pValue = value;
 						if(m_fAmount<0.01f)
 							m_fAmount = 0.01f;
 						else if(m_fAmount>0.05f)

@@ -41,12 +41,11 @@ public class csLoading : MonoBehaviour {
 				float progreeRate = csLoadingMgr.getProgress();
 				if ( progreeRate < 1.0f ) {
 					if ( pValue < progreeRate ) {
+						// A third of the gap, before the bar jumps to the real progress.
+						m_fAmount = (progreeRate - pValue)/3;
 						pValue = progreeRate;
 
 
-						// Runs after pValue was set to progreeRate, so this is always zero and the
-						// step clamps to its 0.01 floor.
-						m_fAmount = (progreeRate - pValue)/3;
 						if ( m_fAmount < 0.01f ) {
 							m_fAmount = 0.01f;
 						} else if ( m_fAmount > 0.05f ) {

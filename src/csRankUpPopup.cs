@@ -142,11 +142,12 @@ public class csRankUpPopup : MonoBehaviour {
 		
 		label_score_down.text = string.Format("{0:N0}",Singleton<csCommonData>.Instance.RankList[ranking].score);
 		
-		if(ranking == 0)
+		// The background follows the shown place, ranking+1 counted from zero.
+		if(ranking + 1 == 0)
 		{
 			sprite_rankBg_down.spriteName = "ranking_bg0";	
 		}
-		else if(ranking < 3)
+		else if(ranking + 1 < 3)
 		{
 			sprite_rankBg_down.spriteName = "ranking_bg1";
 		}
@@ -231,7 +232,7 @@ public class csRankUpPopup : MonoBehaviour {
 	{
 		yield return new WaitForEndOfFrame();
 		m_iIsOpen = false;
-		twinkle.setShow(false);
+		if(twinkle != null) twinkle.setShow(false);
 		script_arrow.startReverse(true);
 		
 		ta_bg.Play(false);

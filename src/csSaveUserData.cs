@@ -1142,19 +1142,18 @@ public class csSaveUserData
 		// csCommonData. The default is built on every call, even when a saved value exists.
 		string DateTimeString;
 		
-		DateTimeString = System.DateTime.Now.AddSeconds(Singleton<csCommonData>.Instance.myData.eggRemainTime).ToString();
-		// Both writing with ToString and reading with Convert.ToDateTime use the current culture.
-		// A string saved under one date format may throw FormatException or parse differently
-		// under another. ToString also drops fractions of a second.
-		return System.Convert.ToDateTime(PlayerPrefs.GetString(_gainEggTime, DateTimeString));	
+		DateTimeString = System.DateTime.Now.AddSeconds(Singleton<csCommonData>.Instance.myData.eggRemainTime).ToString(System.Globalization.CultureInfo.InvariantCulture);
+		// Written with ToString and read with Convert.ToDateTime in the invariant culture, so a
+		// change of the device's date format reads the same time. ToString drops fractions of a second.
+		return System.Convert.ToDateTime(PlayerPrefs.GetString(_gainEggTime, DateTimeString), System.Globalization.CultureInfo.InvariantCulture);	
 	}
 	
 	/// <summary>
-	/// The stored text goes through the same culture-dependent round trip as GetGainEggTime.
+	/// The stored text goes through the same invariant-culture round trip as GetGainEggTime.
 	/// </summary>
 	public void SetGainEggTime(System.DateTime time)
 	{		
-		PlayerPrefs.SetString(_gainEggTime, time.ToString());
+		PlayerPrefs.SetString(_gainEggTime, time.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 	#endregion
 	

@@ -91,13 +91,13 @@ public class csTrophyPopup : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// twinkle exists only after endOpen has run while open.
+	/// twinkle exists only after endOpen has run while open, so an OK while opening has none to hide.
 	/// </summary>
 	IEnumerator closePopup()
 	{
 		yield return new WaitForEndOfFrame();
 		m_iIsOpen = false;
-		twinkle.setShow(false);
+		if(twinkle != null) twinkle.setShow(false);
 		script.startReverse(true);
 		
 		ta_bg.Play(false);

@@ -289,6 +289,12 @@ public class GameOverTests : HostTest
 		Engine.Run(0.5f);
 		Assert.Null(Find<csTrophyPopup>());
 		Assert.NotEqual("300", result.label_total_score.text);
+		// OK while it still opens closes it too.
+		result.checkTrophy();
+		Engine.Run(0.2f);
+		Find<csTrophyPopup>().OnClickOk();
+		Engine.Run(0.5f);
+		Assert.Null(Find<csTrophyPopup>());
 		result.onClickMain();
 		Engine.Frame();
 		Assert.Equal(1, Count("loadingScene"));
