@@ -132,13 +132,13 @@ public class MissionPanel : MonoBehaviour{
 				Singleton<csCommonData>.Instance.myData.missionData.missionKind[i]].Replace("???",
 				    				string.Empty +Singleton<csCommonData>.Instance.myData.missionData.missionCount[i]);
 				
-			// When the target is reached, the reward can be claimed and state 2 is shown.
+			// When the target is reached, the reward can be claimed: state 1 shows the claim button.
 			if(Singleton<csCommonData>.Instance.myData.missionData.missionCount[i]==
 					Singleton<csCommonData>.Instance.myData.missionData.missionCompletCount[i])
 			{
                 _spriteCompleteBoard[i].gameObject.SetActive(true);
 				
-				_button[i].setButton(2);
+				_button[i].setButton(1);
 				
 			}else{
                 _spriteCompleteBoard[i].gameObject.SetActive(false);

@@ -44,7 +44,7 @@ public class RankingItem : MonoBehaviour {
 		} else {
 			sprite_ranking_bg.spriteName = "ranking_bg2";
 		}
-		sprite_board_bg.MakePixelPerfect();
+		sprite_ranking_bg.MakePixelPerfect();
 		
 		// The player's own row gets a different board background.
 		if ( index == Singleton<csCommonData>.Instance.MyRanking ) {
@@ -52,13 +52,14 @@ public class RankingItem : MonoBehaviour {
 		}else{
 			sprite_board_bg.spriteName = "rom2";
 		}
+		sprite_board_bg.MakePixelPerfect();
 
 		int iRank = index+1;
 
 		label_ranking.text = "" + iRank;
 		if ( iRank < 4 ) {
-			// Color takes 0 to 1 channels, so these values saturate to full yellow.
-			label_ranking.color = new Color( 255.0f, 219.0f, 0.0f, 255.0f );
+			// Gold, 255 219 0 of 255: Color takes 0 to 1 channels.
+			label_ranking.color = new Color( 1.0f, 219.0f/255.0f, 0.0f, 1.0f );
 		}
 
 		// The rank number shrinks as it gets more digits, e.g. rank 150 uses scale 40 and drops 8

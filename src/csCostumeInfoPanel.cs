@@ -39,6 +39,7 @@ public class csCostumeInfoPanel : MonoBehaviour {
 		if(m_iCostumeKind == 0) {
 			eqCI = Singleton<csCommonData>.Instance.myData.hatNum;
 			priceValue = Singleton<csCommonData>.Instance.HatPrice[m_iCostumeIndex];
+			bIsOpen = System.Array.Exists(Singleton<csCommonData>.Instance.myData.hatSlot, s => s.basic[0] == m_iCostumeIndex);
 			setLabel(Singleton<csCommonData>.Instance.StringValue["hatName" + m_iCostumeIndex],
 				Singleton<csCommonData>.Instance.HatEff1[m_iCostumeIndex],Singleton<csCommonData>.Instance.HatEff2[m_iCostumeIndex],
 				Singleton<csCommonData>.Instance.HatEff1Value[m_iCostumeIndex],Singleton<csCommonData>.Instance.HatEff2Value[m_iCostumeIndex]);
@@ -54,6 +55,7 @@ public class csCostumeInfoPanel : MonoBehaviour {
 		} else if(m_iCostumeKind == 1) {
 			eqCI = Singleton<csCommonData>.Instance.myData.bodyNum;
 			priceValue = Singleton<csCommonData>.Instance.BodyPrice[m_iCostumeIndex];
+			bIsOpen = System.Array.Exists(Singleton<csCommonData>.Instance.myData.bodySlot, s => s.basic[0] == m_iCostumeIndex);
 			setLabel(Singleton<csCommonData>.Instance.StringValue["bodyName" + m_iCostumeIndex],
 				Singleton<csCommonData>.Instance.BodyEff1[m_iCostumeIndex],Singleton<csCommonData>.Instance.BodyEff2[m_iCostumeIndex],
 				Singleton<csCommonData>.Instance.BodyEff1Value[m_iCostumeIndex],Singleton<csCommonData>.Instance.BodyEff2Value[m_iCostumeIndex]);
@@ -65,6 +67,7 @@ public class csCostumeInfoPanel : MonoBehaviour {
 		} else if(m_iCostumeKind == 2) {
 			eqCI = Singleton<csCommonData>.Instance.myData.mantoNum;
 			priceValue = Singleton<csCommonData>.Instance.MantoPrice[m_iCostumeIndex];
+			bIsOpen = System.Array.Exists(Singleton<csCommonData>.Instance.myData.mantoSlot, s => s.basic[0] == m_iCostumeIndex);
 			setLabel(Singleton<csCommonData>.Instance.StringValue["mantoName" + m_iCostumeIndex],
 				Singleton<csCommonData>.Instance.MantoEff1[m_iCostumeIndex],Singleton<csCommonData>.Instance.MantoEff2[m_iCostumeIndex],
 				Singleton<csCommonData>.Instance.MantoEff1Value[m_iCostumeIndex],Singleton<csCommonData>.Instance.MantoEff2Value[m_iCostumeIndex]);
@@ -77,6 +80,7 @@ public class csCostumeInfoPanel : MonoBehaviour {
 			// shoes
 			eqCI = Singleton<csCommonData>.Instance.myData.legNum;
 			priceValue = Singleton<csCommonData>.Instance.ShoesPrice[m_iCostumeIndex];
+			bIsOpen = System.Array.Exists(Singleton<csCommonData>.Instance.myData.shoesSlot, s => s.basic[0] == m_iCostumeIndex);
 			setLabel(Singleton<csCommonData>.Instance.StringValue["shoesName" + m_iCostumeIndex],
 				Singleton<csCommonData>.Instance.ShoesEff1[m_iCostumeIndex],Singleton<csCommonData>.Instance.ShoesEff2[m_iCostumeIndex],
 				Singleton<csCommonData>.Instance.ShoesEff1Value[m_iCostumeIndex],Singleton<csCommonData>.Instance.ShoesEff2Value[m_iCostumeIndex]);
@@ -87,8 +91,7 @@ public class csCostumeInfoPanel : MonoBehaviour {
 			sprite_icon.MakePixelPerfect();
 		}
 		
-		// bIsOpen is never set after its false initialiser, so as written every costume takes the
-		// locked branch and shows its price.
+		// A costume is open when a slot of its kind holds it; else it shows locked with its price.
 		if(bIsOpen) {
 			panel_open.gameObject.SetActiveRecursively(true);
 			panel_lock.gameObject.SetActiveRecursively(false);

@@ -92,7 +92,8 @@ public class csIsLevelUpPanel : MonoBehaviour {
 
 	public void OnClickLevelUp(){
 		// Buying starts the level up, closes the popup and then takes the coins. heroLevelUpOk
-		// runs later, once the close tween ends.
+		// runs later, once the close tween ends; a second tap while it closes buys nothing.
+		if(m_bIsPressLvup) return;
 		if(Singleton<csCommonData>.Instance.myData.coinCount >= m_iPrice){
 			csMainMenu menuMgr = GameObject.FindGameObjectWithTag("MAIN_MENU").GetComponent<csMainMenu>();
 			transform.parent.gameObject.SendMessage("heroLevelUp");

@@ -73,7 +73,7 @@ public class csMissionPanel : MonoBehaviour
             {
                 sprite_completeBoard[i].gameObject.active = true;
 
-                button[i].setButton(2);
+                button[i].setButton(1);
 
             }else{
                 sprite_completeBoard[i].gameObject.active = false;

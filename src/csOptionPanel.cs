@@ -126,6 +126,7 @@ public class csOptionPanel : MonoBehaviour {
 	
 	
 	public void OnClickBgmOnOff() {
+		if(clickSprite != null && !clickSprite.transform.collider.enabled) return;
 		ClickOnOffSprite(bgmOnOff,0);
 		
 		// Written before the slide finishes, so it stores the negation of the still-old value;
@@ -137,6 +138,7 @@ public class csOptionPanel : MonoBehaviour {
 	}
 	
 	public void OnClickEffOnOff() {
+		if(clickSprite != null && !clickSprite.transform.collider.enabled) return;
 		ClickOnOffSprite(effOnOff,1);
 
 		Singleton<csCommonData>.Instance.myData.menuOption[1] = !optionOn[1];
@@ -144,6 +146,7 @@ public class csOptionPanel : MonoBehaviour {
 	}
 	
 	public void OnClickPushOnOff() {
+		if(clickSprite != null && !clickSprite.transform.collider.enabled) return;
 		ClickOnOffSprite(pushOnOff,2);
 
 		Singleton<csCommonData>.Instance.myData.menuOption[2] = !optionOn[2];
@@ -158,7 +161,8 @@ public class csOptionPanel : MonoBehaviour {
 		
 		Vector3 pos = clickSprite.transform.localPosition;
 		
-		// Collider stays off until endSliding, so a second tap can't start a new slide mid-way.
+		// Collider stays off until endSliding, so a second tap can't start a new slide mid-way;
+		// the On/Off handlers wait for it too, as clickSprite and clickKind serve one slide.
 		clickSprite.transform.collider.enabled = false;
 		clickKind = kind;
 

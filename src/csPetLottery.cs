@@ -54,7 +54,8 @@ public class csPetLottery : MonoBehaviour {
     }
 
 	public void OnClickClose() {
-        // Closing without buying must not spawn a pet.
+        // Closing without buying must not spawn a pet; after a draw the popup is already closing.
+        if (m_bIsPressLottery) return;
         m_bIsPressLottery = false;
         StartCoroutine(startClose());
 	}
@@ -71,7 +72,8 @@ public class csPetLottery : MonoBehaviour {
 
     public void clickLottery(int price) {
         // Gold is only spent when enough is held; otherwise a no-gold popup opens in the menu's
-        // popup panel.
+        // popup panel. A second tap while the popup closes draws nothing.
+        if (m_bIsPressLottery) return;
         if (Singleton<csCommonData>.Instance.myData.goldCount >= price) {
             m_bIsPressLottery = true;
             StartCoroutine(startClose());

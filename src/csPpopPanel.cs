@@ -18,6 +18,8 @@ public class csPpopPanel : MonoBehaviour {
 	
 	public UISprite sprite_spin;
 	
+	private bool m_bIsChosen;
+	
 	void Start () {
 		tp = transform.GetComponent<TweenPosition>();
 		
@@ -68,6 +70,7 @@ public class csPpopPanel : MonoBehaviour {
 		objPpop.gameObject.SetActiveRecursively(true);
 		sprite_spin.gameObject.active = false;
 		objPPopPet.SetActiveRecursively(false);
+		m_bIsChosen = false;
 		csPpopPanel tmpPanel = transform.GetComponent<csPpopPanel>();
 		// Exactly five boxes are expected, matching the draw arrays in openBox.
 		for(int i=0; i<5; i++){
@@ -77,6 +80,9 @@ public class csPpopPanel : MonoBehaviour {
 	}
 	
 	public void chooseBox(int index){
+		// One pick per draw: the other boxes are only revealed.
+		if(m_bIsChosen) return;
+		m_bIsChosen = true;
 		StartCoroutine(openBox(index));
 	}
 	

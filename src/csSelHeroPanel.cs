@@ -106,9 +106,9 @@ public class csSelHeroPanel : MonoBehaviour
 	public void OnClickClose()
 	{
 		StartCoroutine(startClose());
-		// infoPanel is only created in endMove after the open tween, so closing before that
-		// finishes reaches a null reference.
-		infoPanel.closeInfo();
+		// infoPanel is only created in endMove after the open tween; closing before that finishes
+		// has none to close.
+		if(infoPanel != null) infoPanel.closeInfo();
 		
 		csCommonData.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 	}

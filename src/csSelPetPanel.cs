@@ -79,9 +79,9 @@ public class csSelPetPanel : MonoBehaviour {
 
 	public void OnClickClose(){
 		StartCoroutine(startClose());
-		// infoPanel is only created in endMove after the open tween finishes, so closing before
-		// then dereferences null.
-		infoPanel.closeInfo();
+		// infoPanel is only created in endMove after the open tween finishes; closing before then
+		// has none to close.
+		if(infoPanel != null) infoPanel.closeInfo();
 
 		Singleton<csCommonData>.Instance.playSound(1);
 	}

@@ -171,13 +171,13 @@ public class csSelectCostumePanel : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// infoPanel is only set by endMove after the opening tween, so closing before that finishes
-	/// meets a null infoPanel.
+	/// infoPanel is only set by endMove after the opening tween; closing before that finishes has
+	/// none to close.
 	/// </summary>
 	public void OnClickClose() 
 	{
 		StartCoroutine(startClose());
-		infoPanel.closeInfo();
+		if (infoPanel != null) infoPanel.closeInfo();
 		Singleton<csCommonData>.Instance.playSound(1);
 	}
 	/// <summary>

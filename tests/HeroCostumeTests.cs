@@ -102,10 +102,13 @@ public class HeroCostumeTests : HostTest
 		return p;
 	}
 
+	/// <summary>Level up tapped twice, the second while the question closes: one level, one price.</summary>
 	static T LevelUp<T>(Component panel) where T : Component
 	{
 		panel.gameObject.SendMessage("clickLevelUp");
 		Engine.Run(0.5f);
+		panel.GetComponentInChildren<csIsLevelUpPanel>().OnClickLevelUp();
+		Engine.Frame(0.1f);
 		panel.GetComponentInChildren<csIsLevelUpPanel>().OnClickLevelUp();
 		Engine.Run(0.5f);
 		return panel.GetComponentInChildren<T>();
@@ -499,5 +502,15 @@ public class HeroCostumeTests : HostTest
 		Assert.Equal("공격력 +2|스피드 +3", board.label_value1.text + "|" + board.label_value2.text);
 		Assert.Equal("착용 중인 망토|빨간 망토|스피드 +3", board.label_current.text + "|" + board.label_equip_name.text + "|" + board.label_equip_value1.text);
 		Assert.False(board.label_equip_value2.gameObject.activeSelf);
+
+		// Owned: open, the choice button; worn: the selected mark.
+		My.mantoSlot[5].basic[0] = 12;
+		board.setInfo(2, 12);
+		Assert.True(board.panel_open.gameObject.activeSelf && board.button_choice.gameObject.activeSelf);
+		Assert.False(board.panel_lock.gameObject.activeSelf || board.sprite_selected.gameObject.activeSelf);
+		My.mantoNum = 12;
+		board.setInfo(2, 12);
+		Assert.True(board.sprite_selected.gameObject.activeSelf && !board.button_choice.gameObject.activeSelf);
+		Assert.Equal("3_r2", board.sprite_iconBg.spriteName);
 	}
 }

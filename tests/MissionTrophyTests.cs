@@ -113,17 +113,18 @@ public class MissionTrophyTests : HostTest
 		Assert.Equal("5시간 30분", Text(board, "b_s0/Label_time"));
 		Assert.False(On(board, "b_s0/button"));
 
-		// Reached: the complete board, the done look; kind 0 shows the fixed "0 / 1".
+		// Reached: the complete board and the claim button; kind 0 shows the fixed "0 / 1".
 		Assert.Equal("한 번에 50층 오르기", Text(board, "Label_s1"));
 		Assert.Equal("0 / 1", Text(board, "Slider_s1/Label"));
 		Assert.True(On(board, "1_Sprite (rom2)"));
-		Assert.Equal("misson1_b3", Find<UISprite>(board, "b_s1/Sprite (misson1_b2)").spriteName);
-		Assert.False(On(board, "b_s1/Label_time"));
+		Assert.True(On(board, "b_s1/button"));
+		Assert.False(On(board, "b_s1/Sprite (misson1_b2)") || On(board, "b_s1/Label_time"));
 
 		// All three of the day done: the finish text, moved down where the slider was.
 		Assert.Equal(Data.StringValue["missionfinish"], Text(board, "Label_s2"));
 		Assert.Equal(-20f, Find<UILabel>(board, "Label_s2").transform.localPosition.y);
 		Assert.Equal("misson_m3", Find<UISprite>(board, "Sprite (misson_m2)").spriteName);
+		Assert.Equal("misson1_b3", Find<UISprite>(board, "b_s2/Sprite (misson1_b2)").spriteName);
 		Assert.False(On(board, "Slider_s2"));
 		Assert.False(On(board, "Slider_s2/Label"));
 
@@ -158,7 +159,7 @@ public class MissionTrophyTests : HostTest
 
 		Assert.Equal("코인 500개 모으기", panel.label_mission[0].text);
 		Assert.Equal("500 / 500", panel.label_progress[0].text);
-		Assert.True(Shown(panel.sprite_completeBoard[0]));
+		Assert.True(Shown(panel.sprite_completeBoard[0]) && Shown(panel.button[0].button));
 		Assert.Equal("0 / 1", panel.label_progress[1].text);
 		Assert.True(Shown(panel.button[1].label_timer));
 		Assert.False(Shown(panel.button[1].button.transform.GetChild(0)));

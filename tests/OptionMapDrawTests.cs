@@ -273,6 +273,7 @@ public class OptionMapDrawTests : HostTest
 		var (coin, egg) = (Data.myData.coinCount, Data.myData.wingEggCount);
 		var picked = panel.box[2];
 		picked.gameObject.SendMessage("OnPress", true);
+		panel.box[0].gameObject.SendMessage("OnPress", true);
 		Assert.Equal((coin + 500, egg), (Saved().coinCount, Saved().wingEggCount));
 		Assert.Equal($"{coin + 500:N0}", menu.label_coin.text);
 		Assert.Equal("코인 500", picked.m_strResult);
@@ -290,7 +291,7 @@ public class OptionMapDrawTests : HostTest
 		Assert.Equal("날개알 " + panel.box[4].label_egg.text, panel.box[4].m_strResult);
 		Assert.Empty(Popups());
 
-		// An opened box ignores presses: one draw, one popup.
+		// An opened box, or another during the wait (box 0 above), ignores presses: one draw, one popup.
 		picked.gameObject.SendMessage("OnPress", true);
 		Engine.Run(1f);
 		Assert.All(panel.box, b => Assert.Equal(0f, b.sprite_box.alpha, 3));

@@ -370,9 +370,14 @@ public class PetTests : HostTest
 		Assert.True(lottery == null);
 		Assert.Empty(All<csBornPet>(panel));
 
+		// A second draw tap or a close while it closes: one gold, one pet.
 		panel.OnClickPetLottery();
 		Engine.Run(0.5f);
-		All<csPetLottery>(panel).Single().OnClickLottery1();
+		lottery = All<csPetLottery>(panel).Single();
+		lottery.OnClickLottery1();
+		Engine.Frame(0.1f);
+		lottery.OnClickLottery1();
+		lottery.OnClickClose();
 		Engine.Run(0.5f);
 		Assert.Equal(8, Common.myData.goldCount);
 		Assert.Single(All<csBornPet>(panel));

@@ -102,7 +102,7 @@ public class SocialTests : HostTest
 		Assert.Equal(new[] { "1", "3", "4", "9", "10", "99", "100", "999", "1000" }, rows.Select(r => r.label_ranking.text));
 		Assert.Equal(new[] { 80f, 70f, 70f, 70f, 56f, 56f, 40f, 40f, 36f }, rows.Select(r => r.label_ranking.transform.localScale.x));
 		Assert.Equal(new[] { 0f, 0f, 0f, 0f, -2f, -2f, -8f, -8f, -8f }, rows.Select(r => r.label_ranking.transform.localPosition.y));
-		Assert.Equal(new[] { true, true, false, false, false, false, false, false, false }, rows.Select(r => r.label_ranking.color.g > 1f));
+		Assert.Equal(new[] { true, true, false, false, false, false, false, false, false }, rows.Select(r => r.label_ranking.color.g == 219f / 255f));
 
 		// The photo is set once it arrives, whenever that is.
 		Engine.Run(0.5f);
