@@ -74,7 +74,7 @@ public class csRankUpPopup : MonoBehaviour {
 	private void setRankingSprite(int ranking, UILabel label_ranking) {
 		if(ranking < 4)
 		{
-			label_ranking.color = new Color(255.0f,219.0f,0,255.0f);
+			label_ranking.color = new Color(1.0f,219.0f/255.0f,0,1.0f);
 		}
 		label_ranking.text = "" + ranking;
 		if(ranking == 1 )
