@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 /// <summary>
 /// Plays one animation loaded from an XML text asset under Resources. Each "Node" element becomes
@@ -95,8 +96,8 @@ public class csGsScript : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// If the script is not loaded yet, this loads it first. Each call starts another frameCheck
-	/// coroutine.
+	/// If the script is not loaded yet, this loads it first. Each call stops the running frameCheck
+	/// coroutine and starts a new one.
 	/// </summary>
 	public void startAni(bool isLoop)
 	{
@@ -108,6 +109,7 @@ public class csGsScript : MonoBehaviour
 		m_bIsPlaying = true;
 		setShow(true);
 
+		StopAllCoroutines();
 		StartCoroutine(frameCheck());
 	}
 
@@ -383,7 +385,7 @@ public class csGsScript : MonoBehaviour
 					
 					for(int j=0; j<2; j++)
 					{
-						node[node_count].basePos[j] = float.Parse(seperator[j]);
+						node[node_count].basePos[j] = float.Parse(seperator[j], CultureInfo.InvariantCulture);
 					}
 				}
 				
@@ -448,19 +450,19 @@ public class csGsScript : MonoBehaviour
 				
 				else if(element.Attributes[i].name == "Motion_X")
 				{
-					node[node_count].timeLine[timeline_index,1] = float.Parse(element.Attributes[i].value);
+					node[node_count].timeLine[timeline_index,1] = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
 				}
 				
 				else if(element.Attributes[i].name == "Motion_Y")
 				{
-					node[node_count].timeLine[timeline_index,2] = float.Parse(element.Attributes[i].value);
+					node[node_count].timeLine[timeline_index,2] = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
 				}
 				
 				else if(element.Attributes[i].name == "Rotation_Z")
 				{
 					// The sign is flipped and negative results are wrapped up by 360. For example,
 					// 90 gives 270, and -30 gives 30.
-					node[node_count].timeLine[timeline_index,3] = -float.Parse(element.Attributes[i].value);
+					node[node_count].timeLine[timeline_index,3] = -float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
 					while(node[node_count].timeLine[timeline_index,3] < 0)
 					{
 						node[node_count].timeLine[timeline_index,3] += 360;
@@ -469,29 +471,29 @@ public class csGsScript : MonoBehaviour
 				
 				else if(element.Attributes[i].name == "Scale_X")
 				{
-					node[node_count].timeLine[timeline_index,4] = float.Parse(element.Attributes[i].value);
+					node[node_count].timeLine[timeline_index,4] = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
 
 				}
 				
 				else if(element.Attributes[i].name == "Scale_Y")
 				{
-					node[node_count].timeLine[timeline_index,5] = float.Parse(element.Attributes[i].value);
+					node[node_count].timeLine[timeline_index,5] = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
 
 				}
 				
 				else if(element.Attributes[i].name == "Skew_X")
 				{
-					skewX = float.Parse(element.Attributes[i].value);
+					skewX = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
 				}
 				
 				else if(element.Attributes[i].name == "Skew_Y")
 				{
-					skewY = float.Parse(element.Attributes[i].value);
+					skewY = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
 				}
 				
 				else if(element.Attributes[i].name == "Alpha")
 				{
-					node[node_count].timeLine[timeline_index,6] = float.Parse(element.Attributes[i].value);
+					node[node_count].timeLine[timeline_index,6] = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
 				}
 			}
 		}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// One animated node: sprite, atlas, clip, anchor, base position and a per-frame timeline.
@@ -41,6 +42,7 @@ public class ScriptData
     {
         // Starts at -1 because each "name" attribute moves it forward before adding the node.
         node_count = -1;
+        node.Clear();
 
         TextAsset textAsset = (TextAsset)Resources.Load(gsFile, typeof(TextAsset));
         string xmlString = textAsset.text.ToString();
@@ -135,7 +137,7 @@ public class ScriptData
                     string[] temp = element.Attributes[i].value.Split(',');
                     for (int j = 0; j < 2; j++)
                     {
-                        node[node_count].basePos[j] = float.Parse(temp[j]);
+                        node[node_count].basePos[j] = float.Parse(temp[j], CultureInfo.InvariantCulture);
                     }
                 }
                 else if (element.Attributes[i].name == "index")
@@ -200,16 +202,16 @@ public class ScriptData
                 else if (element.Attributes[i].name == "Motion_X")
                 {
 
-                    node[node_count].timeLine[timeline_index, 1] = float.Parse(element.Attributes[i].value);
+                    node[node_count].timeLine[timeline_index, 1] = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
                 }
                 else if (element.Attributes[i].name == "Motion_Y")
                 {
-                    node[node_count].timeLine[timeline_index, 2] = float.Parse(element.Attributes[i].value);
+                    node[node_count].timeLine[timeline_index, 2] = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
                 }
                 else if (element.Attributes[i].name == "Rotation_Z")
                 {
                     // Rotation is negated and wrapped into 0 to 360: 30 becomes 330.
-                    node[node_count].timeLine[timeline_index, 3] = -float.Parse(element.Attributes[i].value);
+                    node[node_count].timeLine[timeline_index, 3] = -float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
 
                     while (node[node_count].timeLine[timeline_index, 3] < 0)
                     {
@@ -219,23 +221,23 @@ public class ScriptData
                 }
                 else if (element.Attributes[i].name == "Scale_X")
                 {
-                    node[node_count].timeLine[timeline_index, 4] = float.Parse(element.Attributes[i].value);
+                    node[node_count].timeLine[timeline_index, 4] = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
                 }
                 else if (element.Attributes[i].name == "Scale_Y")
                 {
-                    node[node_count].timeLine[timeline_index, 5] = float.Parse(element.Attributes[i].value);
+                    node[node_count].timeLine[timeline_index, 5] = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
                 }
                 else if (element.Attributes[i].name == "Skew_X")
                 {
-                    skewx = float.Parse(element.Attributes[i].value);
+                    skewx = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
                 }
                 else if (element.Attributes[i].name == "Skew_Y")
                 {
-                    skewy = float.Parse(element.Attributes[i].value);
+                    skewy = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
                 }
                 else if (element.Attributes[i].name == "Alpha")
                 {
-                    node[node_count].timeLine[timeline_index, 6] = float.Parse(element.Attributes[i].value);
+                    node[node_count].timeLine[timeline_index, 6] = float.Parse(element.Attributes[i].value, CultureInfo.InvariantCulture);
 
                 }
             }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class csGsScript2 : MonoBehaviour {
 	string current_element;
@@ -86,6 +87,7 @@ public class csGsScript2 : MonoBehaviour {
 							frame = 0;
 						}
 					}
+					m_fFrameTime = 0;
                 
 				} else {
 					if(m_bIsLoop) {
@@ -133,9 +135,9 @@ public class csGsScript2 : MonoBehaviour {
    	m_bHideEnd = false;
    	m_iLoopStart = 0;
    	m_bIsLoop = isLoop;
+   	frame = 0;
    	setShow(true);
    	m_fFrameTime = 0;
-   	frame = 0;
    	m_bIsPlaying = true;
    }
    
@@ -149,9 +151,9 @@ public class csGsScript2 : MonoBehaviour {
    	m_iLoopStart = start;
    	isRepeated = false;
    	m_bIsLoop = true;
+   	frame = 0;
    	setShow(true);
    	m_fFrameTime = 0;
-   	frame = 0;
    	m_bIsPlaying = true;
    }
    
@@ -171,6 +173,7 @@ public class csGsScript2 : MonoBehaviour {
    public void setShow(bool isShow) {
    	if(!isShow) {
    		m_bIsPlaying = false;
+   		m_bIsPause = false;
    		for(int i=0; i<node_count; ++i) {
    			node[i].stopAniNode();
    		}
@@ -270,7 +273,7 @@ public class csGsScript2 : MonoBehaviour {
    			} else if(element.Attributes[i_attr].name == "position") {
    				string[] positionVector = element.Attributes[i_attr].value.Split(','); 
    				for(int i=0; i<2; ++i) {
-   					node[current_node_count].basePos[i] = float.Parse(positionVector[i]);
+   					node[current_node_count].basePos[i] = float.Parse(positionVector[i], CultureInfo.InvariantCulture);
    					if(i==0) 
    						node[current_node_count].basePos[i] += basePos.x;
    					else
@@ -310,25 +313,25 @@ public class csGsScript2 : MonoBehaviour {
    				}
    				m_iLastTimeIndex = timeline_index;
    			} else if(element.Attributes[i_attr].name == "Motion_X") {
-   				node[current_node_count].timeLine[(int)timeline_index,1] = float.Parse(element.Attributes[i_attr].value); 
+   				node[current_node_count].timeLine[(int)timeline_index,1] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			} else if(element.Attributes[i_attr].name == "Motion_Y") {
-   				node[current_node_count].timeLine[(int)timeline_index,2] = float.Parse(element.Attributes[i_attr].value); 
+   				node[current_node_count].timeLine[(int)timeline_index,2] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			} else if(element.Attributes[i_attr].name == "Rotation_Z") {
    				// Rotation is negated and wrapped into [0, 360). For example, 30 becomes 330 and
    				// -30 becomes 30.
-   				node[current_node_count].timeLine[(int)timeline_index,3] = 0-float.Parse(element.Attributes[i_attr].value);
+   				node[current_node_count].timeLine[(int)timeline_index,3] = 0-float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture);
    				while(node[current_node_count].timeLine[(int)timeline_index,3]<0)
    					node[current_node_count].timeLine[(int)timeline_index,3] += 360;
    			} else if(element.Attributes[i_attr].name == "Scale_X") {
-   				node[current_node_count].timeLine[(int)timeline_index,4] = float.Parse(element.Attributes[i_attr].value); 
+   				node[current_node_count].timeLine[(int)timeline_index,4] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			} else if(element.Attributes[i_attr].name == "Scale_Y") {
-   				node[current_node_count].timeLine[(int)timeline_index,5] = float.Parse(element.Attributes[i_attr].value); 
+   				node[current_node_count].timeLine[(int)timeline_index,5] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			} else if(element.Attributes[i_attr].name == "Skew_X") {
-   				tempSkew_X = float.Parse(element.Attributes[i_attr].value); 
+   				tempSkew_X = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			} else if(element.Attributes[i_attr].name == "Skew_Y") {
-   				tempSkew_Y = float.Parse(element.Attributes[i_attr].value); 
+   				tempSkew_Y = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			} else if(element.Attributes[i_attr].name == "Alpha") {
-   				node[current_node_count].timeLine[(int)timeline_index,6] = float.Parse(element.Attributes[i_attr].value); 
+   				node[current_node_count].timeLine[(int)timeline_index,6] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			}
    		}
    	}

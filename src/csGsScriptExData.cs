@@ -139,6 +139,7 @@ public class csGsScriptExData : MonoBehaviour
 		m_bIsPlaying = true;
 		setShow(true);
 		
+		StopAllCoroutines();
 		StartCoroutine(frameCheck());
 	}
 

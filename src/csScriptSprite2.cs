@@ -127,6 +127,8 @@ public class csScriptSprite2 : MonoBehaviour
 			{
 				gameObject.transform.localScale = new Vector3(timeLine[frame,4], timeLine[frame,5], 1);
    			}
+			else
+				gameObject.transform.localScale = Vector3.one;
 			if(timeLine[frame,6] != before_alpha)
 			{
 				// Alpha is stored from 0 to 255. For example, 128 becomes about 0.502.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,6 +12,14 @@ public class AnimationTests : HostTest
 	static tk2dSprite[] Sprites(Component script)
 	{
 		return Enumerable.Range(0, script.transform.childCount).Select(i => script.transform.GetChild(i).GetComponent<tk2dSprite>()).ToArray();
+	}
+
+	/// <summary>Loads under a comma-decimal locale: the .gs files keep dot decimals.</summary>
+	static void German(System.Action load)
+	{
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { load(); } finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	static Dictionary<string, Transform> Parts(Component script) { return Sprites(script).ToDictionary(s => s.name, s => s.transform); }
@@ -68,10 +77,17 @@ public class AnimationTests : HostTest
 		Assert.Equal(12, run.frame);
 		Assert.Equal(new Vector3(2, 2, 1), run.transform.localScale);
 		Assert.Equal(-(-40 + 32 - 3f), Parts(run)["hat"].localPosition.y, 3);
+		run.startAni(false);
+		Ticks(3, 1f / 60);
+		Assert.Equal(3, run.frame);
 
 		run.setShow(false);
 		Assert.False(run.getIsPlaying());
 		Assert.False(run.gameObject.activeSelf);
+
+		var gs = new GameObject("gs").AddComponent<csGsScript>();
+		German(() => gs.ParseXMl(new XMLParser("<Ani maxframe=\"1\"><Node name=\"a\" img=\"b\" duration=\"1\"><Timeline time=\"0\" Scale_X=\"0.5\"/></Node></Ani>").Parse(), 0));
+		Assert.Equal(0.5f, gs.transform.GetChild(0).GetComponent<csScriptSprite>().timeLine[0, 4]);
 	}
 
 	static (csGsScript2 script, UISprite[] widgets) Clip(string file, int parts)
@@ -80,7 +96,7 @@ public class AnimationTests : HostTest
 		var widgets = Enumerable.Range(0, parts).Select(i => new GameObject("w" + i).AddComponent<UISprite>()).ToArray();
 		widgets[parts - 1].transform.localScale = new Vector3(2, 2, 1);
 		foreach (var w in widgets) script.addObj(w.gameObject);
-		script.loadScript(file);
+		German(() => script.loadScript(file));
 		return (script, widgets);
 	}
 
@@ -109,6 +125,9 @@ public class AnimationTests : HostTest
 		Assert.Equal(1f, w[2].alpha);
 		Assert.Equal(new Vector3(2, 2, 1), w[2].transform.localScale);
 		Assert.Equal(10f, w[0].transform.rotation.eulerAngles.z, 3);
+		script.startAni(false);
+		Assert.Equal(0f, w[2].alpha);
+		Ticks(18, 0.03f);
 
 		script.startReverse(true);
 		Ticks(18, 0.03f);
@@ -148,10 +167,18 @@ public class AnimationTests : HostTest
 		Assert.Equal(270f, w[3].transform.rotation.eulerAngles.z, 3);
 
 		script.startReverse(false);
+		Ticks(4, 0.01f);
+		Assert.Equal(45, script.frame);
 		Ticks(60, 0.02f);
 		Assert.Equal(0, script.frame);
 		Assert.True(script.isPlaying());
 		Assert.True(script.gameObject.activeSelf);
+
+		script.pauseAni();
+		script.setShow(false);
+		script.startAni(false);
+		Ticks(2, 0.02f);
+		Assert.Equal(2, script.frame);
 	}
 
 	[Fact]
@@ -184,9 +211,16 @@ public class AnimationTests : HostTest
 		off.init(sd);
 		Assert.Equal("item3", Sprites(off)[0].spriteName);
 		off.startAniEndHide();
-		Ticks(13, 1f / 24);
+		Ticks(6, 1f / 24);
+		Assert.Equal(Vector3.one, Sprites(off)[0].transform.localScale);
+		Ticks(7, 1f / 24);
 		Assert.False(off == null);
 		Assert.False(off.gameObject.activeSelf);
+
+		off.startAni(true);
+		off.startAni(true);
+		Ticks(3, 1f / 24);
+		Assert.Equal(3, off.frame);
 	}
 
 	[Fact]
@@ -202,7 +236,7 @@ public class AnimationTests : HostTest
 			pools.scriptSprite2Prefab = Prefab("sprite2", typeof(tk2dSprite), typeof(csScriptSprite2));
 		});
 		var sd = new ScriptData();
-		sd.loadScript("gs/effect/mon_ppung");
+		German(() => sd.loadScript("gs/effect/mon_ppung"));
 
 		var burst = pools.scriptEx2Pool.NewItem().GetComponent<csGsScriptExData2>();
 		burst.init(sd);
@@ -221,5 +255,13 @@ public class AnimationTests : HostTest
 		Assert.Empty(pools.scriptEx2Pool.Cast<GameObject>());
 		Assert.False(burst.gameObject.activeSelf);
 		Assert.All(parts, s => Assert.Same(pools.transform, s.transform.parent));
+
+		var off = pools.scriptEx2Pool.NewItem().GetComponent<csGsScriptExData2>();
+		var offData = new ScriptData();
+		offData.loadScript("gs/effect/item_off");
+		off.init(offData);
+		off.startAni(false, true);
+		Ticks(6, 1f / 24);
+		Assert.Equal(Vector3.one, Sprites(off)[0].transform.localScale);
 	}
 }

@@ -67,6 +67,8 @@ namespace UnityEngine
             var method = Engine.FindMethod(GetType(), methodName);
             return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, null), methodName);
         }
+
+        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
     }
 
     /// <summary>A running coroutine; the frame loop resumes it.</summary>
