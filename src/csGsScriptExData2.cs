@@ -79,8 +79,7 @@ public class csGsScriptExData2 : MonoBehaviour
 			node[i].setEmptyTimeLine(z);
 			z-=0.01f;
 
-			// Pooled sprites may keep a scale from earlier use. Their setFrame writes scale only
-			// when it differs from (1,1), so it is reset here.
+			// Pooled sprites may keep a scale from earlier use, so it is reset here.
 			node[i].gameObject.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 		}
 		setSpeed(24);
@@ -167,6 +166,7 @@ public class csGsScriptExData2 : MonoBehaviour
 		m_bIsPlaying = true;
 		setShow(true);
 		
+		StopAllCoroutines();
 		StartCoroutine(frameCheck());
 	}
 	

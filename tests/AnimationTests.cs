@@ -261,7 +261,9 @@ public class AnimationTests : HostTest
 		offData.loadScript("gs/effect/item_off");
 		off.init(offData);
 		off.startAni(false, true);
+		off.startAni(false, true);
 		Ticks(6, 1f / 24);
+		Assert.Equal(6, off.frame);
 		Assert.Equal(Vector3.one, Sprites(off)[0].transform.localScale);
 	}
 }
