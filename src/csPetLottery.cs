@@ -56,7 +56,6 @@ public class csPetLottery : MonoBehaviour {
 	public void OnClickClose() {
         // Closing without buying must not spawn a pet; after a draw the popup is already closing.
         if (m_bIsPressLottery) return;
-        m_bIsPressLottery = false;
         StartCoroutine(startClose());
 	}
 
