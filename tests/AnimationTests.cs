@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,14 +11,6 @@ public class AnimationTests : HostTest
 	static tk2dSprite[] Sprites(Component script)
 	{
 		return Enumerable.Range(0, script.transform.childCount).Select(i => script.transform.GetChild(i).GetComponent<tk2dSprite>()).ToArray();
-	}
-
-	/// <summary>Loads under a comma-decimal locale: the .gs files keep dot decimals.</summary>
-	static void German(System.Action load)
-	{
-		var culture = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		try { load(); } finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	static Dictionary<string, Transform> Parts(Component script) { return Sprites(script).ToDictionary(s => s.name, s => s.transform); }
@@ -86,7 +77,7 @@ public class AnimationTests : HostTest
 		Assert.False(run.gameObject.activeSelf);
 
 		var gs = new GameObject("gs").AddComponent<csGsScript>();
-		German(() => gs.ParseXMl(new XMLParser("<Ani maxframe=\"1\"><Node name=\"a\" img=\"b\" duration=\"1\"><Timeline time=\"0\" Scale_X=\"0.5\"/></Node></Ani>").Parse(), 0));
+		InCulture("de-DE", () => gs.ParseXMl(new XMLParser("<Ani maxframe=\"1\"><Node name=\"a\" img=\"b\" duration=\"1\"><Timeline time=\"0\" Scale_X=\"0.5\"/></Node></Ani>").Parse(), 0));
 		Assert.Equal(0.5f, gs.transform.GetChild(0).GetComponent<csScriptSprite>().timeLine[0, 4]);
 	}
 
@@ -96,7 +87,7 @@ public class AnimationTests : HostTest
 		var widgets = Enumerable.Range(0, parts).Select(i => new GameObject("w" + i).AddComponent<UISprite>()).ToArray();
 		widgets[parts - 1].transform.localScale = new Vector3(2, 2, 1);
 		foreach (var w in widgets) script.addObj(w.gameObject);
-		German(() => script.loadScript(file));
+		InCulture("de-DE", () => script.loadScript(file));
 		return (script, widgets);
 	}
 
@@ -236,7 +227,7 @@ public class AnimationTests : HostTest
 			pools.scriptSprite2Prefab = Prefab("sprite2", typeof(tk2dSprite), typeof(csScriptSprite2));
 		});
 		var sd = new ScriptData();
-		German(() => sd.loadScript("gs/effect/mon_ppung"));
+		InCulture("de-DE", () => sd.loadScript("gs/effect/mon_ppung"));
 
 		var burst = pools.scriptEx2Pool.NewItem().GetComponent<csGsScriptExData2>();
 		burst.init(sd);

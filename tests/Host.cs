@@ -66,6 +66,14 @@ public abstract class HostTest : IDisposable
 		return t;
 	}
 
+	/// <summary>Runs run under the device locale name (de-DE writes decimals with a comma and dates day first), then restores it.</summary>
+	protected static void InCulture(string name, Action run)
+	{
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(name);
+		try { run(); } finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
+
 	protected static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
 
 	/// <summary>The player's data as saved.</summary>

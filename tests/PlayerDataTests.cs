@@ -140,15 +140,8 @@ public class PlayerDataTests : HostTest
 	[Fact]
 	public void EggTimeSavedUnderOneDateFormatReadsTheSameUnderAnother()
 	{
-		var culture = System.Globalization.CultureInfo.CurrentCulture;
 		var time = new DateTime(2026, 3, 4, 15, 6, 7);
-		try
-		{
-			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
-			csSaveUserData.Instance().SetGainEggTime(time);
-			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-			Assert.Equal(time, csSaveUserData.Instance().GetGainEggTime());
-		}
-		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		InCulture("en-US", () => csSaveUserData.Instance().SetGainEggTime(time));
+		InCulture("de-DE", () => Assert.Equal(time, csSaveUserData.Instance().GetGainEggTime()));
 	}
 }
