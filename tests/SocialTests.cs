@@ -35,16 +35,8 @@ public class SocialTests : HostTest
 
 		Prefab("Prefabs/UI_MENU/listItem/pfRankingItem", () =>
 		{
-			var item = new GameObject("pfRankingItem").AddComponent<RankingItem>();
-			item.btn_hero = Child<UIImageButton>(item.gameObject, "btn_hero");
+			var item = Wire(new GameObject("pfRankingItem").AddComponent<RankingItem>());
 			item.btn_hero.transform.localPosition = new Vector3(150f, 20f, 0f);
-			item.btn_sendEgg = Child<UIImageButton>(item.gameObject, "btn_sendEgg");
-			item.label_score = Child<UILabel>(item.gameObject, "label_score");
-			item.label_userID = Child<UILabel>(item.gameObject, "label_userID");
-			item.label_ranking = Child<UILabel>(item.gameObject, "label_ranking");
-			item.sprite_board_bg = Child<UISprite>(item.gameObject, "sprite_board_bg");
-			item.sprite_ranking_bg = Child<UISprite>(item.gameObject, "sprite_ranking_bg");
-			item.photo_texture = Child<UITexture>(item.gameObject, "photo_texture");
 			return item.gameObject;
 		});
 	}
@@ -180,18 +172,10 @@ public class SocialTests : HostTest
 		Prefab("Prefabs/UI_MENU/menupanel/pfInvitePanel", () => ListPanel<csInvitePanel>("pfInvitePanel"));
 		Prefab("Prefabs/UI_MENU/listItem/pfInviteItem", () =>
 		{
-			var item = new GameObject("pfInviteItem").AddComponent<InviteItem>();
-			item.label_usrID = Child<UILabel>(item.gameObject, "label_usrID");
+			var item = Wire(new GameObject("pfInviteItem").AddComponent<InviteItem>());
 			item.label_usrID.transform.localPosition = new Vector3(-100f, 0f, 0f);
 			item.label_usrID.transform.localScale = new Vector3(20f, 20f, 1f);
-			item.label_msg = Child<UILabel>(item.gameObject, "label_msg");
-			item.label_send = Child<UILabel>(item.gameObject, "label_send");
 			item.label_send.transform.localPosition = new Vector3(0f, 5f, 0f);
-			item.sprite_plusIcon = Child<UISprite>(item.gameObject, "sprite_plusIcon");
-			item.sprite_recvIcon = Child<UISprite>(item.gameObject, "sprite_recvIcon");
-			item.sprite_board_bg = Child<UISprite>(item.gameObject, "sprite_board_bg");
-			item.photo_texture = Child<UITexture>(item.gameObject, "photo_texture");
-			item.str_sendButton = Child<UISprite>(item.gameObject, "str_sendButton");
 			item.str_sendButton.gameObject.AddComponent<BoxCollider>();
 			return item.gameObject;
 		});
@@ -265,18 +249,7 @@ public class SocialTests : HostTest
 	{
 		PopupPrefab();
 		Prefab("Prefabs/UI_MENU/menupanel/pfMsgPanel", () => ListPanel<csMsgPanel>("pfMsgPanel"));
-		Prefab("Prefabs/UI_MENU/listItem/pfMsgItem", () =>
-		{
-			var item = new GameObject("pfMsgItem").AddComponent<MsgItem>();
-			item.label_usrID = Child<UILabel>(item.gameObject, "label_usrID");
-			item.label_msg = Child<UILabel>(item.gameObject, "label_msg");
-			item.sprite_mailIcon = Child<UISprite>(item.gameObject, "sprite_mailIcon");
-			item.sprite_recvIcon = Child<UISprite>(item.gameObject, "sprite_recvIcon");
-			item.sprite_board_bg = Child<UISprite>(item.gameObject, "sprite_board_bg");
-			item.photo_texture = Child<UITexture>(item.gameObject, "photo_texture");
-			item.btn_recv = Child<UIImageButton>(item.gameObject, "btn_recv");
-			return item.gameObject;
-		});
+		Prefab("Prefabs/UI_MENU/listItem/pfMsgItem", () => Wire(new GameObject("pfMsgItem").AddComponent<MsgItem>()).gameObject);
 	}
 
 	[Fact]
