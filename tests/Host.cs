@@ -144,12 +144,7 @@ public abstract class HostTest : IDisposable
 			var shop = new GameObject("pfInappPanel").AddComponent<csInappPanel>();
 			shop.gameObject.tag = "POPUP_INAPP";
 			shop.transform.localPosition = new Vector3(0, -800, 0);
-			var tp = shop.gameObject.AddComponent<TweenPosition>();
-			tp.enabled = false;
-			tp.from = new Vector3(0, -800, 0);
-			tp.duration = 0.3f;
-			tp.eventReceiver = shop.gameObject;
-			tp.callWhenFinished = "endMove";
+			Tween<TweenPosition>(shop, shop.gameObject, "endMove").from = new Vector3(0, -800, 0);
 			var title = Child<csShopTitleScript>(shop.gameObject, "title");
 			title.gameObject.AddComponent<csGsScript2>();
 			title.sprite0 = Child<UISprite>(title.gameObject, "title0");

@@ -11,12 +11,7 @@ public class OptionMapDrawTests : HostTest
 	static T SlidingPanel<T>(string name) where T : Component
 	{
 		var panel = new GameObject(name).AddComponent<T>();
-		var tp = panel.gameObject.AddComponent<TweenPosition>();
-		tp.enabled = false;
-		tp.duration = 0.3f;
-		tp.from = new Vector3(0, -800, 0);
-		tp.eventReceiver = panel.gameObject;
-		tp.callWhenFinished = "endMove";
+		Tween<TweenPosition>(panel, panel.gameObject, "endMove").from = new Vector3(0, -800, 0);
 		return panel;
 	}
 
@@ -138,12 +133,9 @@ public class OptionMapDrawTests : HostTest
 		Engine.Build(() =>
 		{
 			panel = new GameObject("panel_worldMap").AddComponent<csWorldMapPanel>();
-			var ts = panel.gameObject.AddComponent<TweenScale>();
-			ts.enabled = false;
+			var ts = Tween<TweenScale>(panel, panel.gameObject, "OnFinished");
 			ts.duration = 0.5f;
 			ts.from = new Vector3(0.01f, 0.01f, 0.01f);
-			ts.eventReceiver = panel.gameObject;
-			ts.callWhenFinished = "OnFinished";
 			panel.transform.localScale = ts.from;
 			for (int m = 0; m < 2; m++)
 			{

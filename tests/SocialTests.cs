@@ -152,13 +152,9 @@ public class SocialTests : HostTest
 		var panel = new GameObject(name);
 		panel.AddComponent<T>();
 		panel.transform.localPosition = new Vector3(-800f, 0f, 0f);
-		var tp = panel.AddComponent<TweenPosition>();
-		tp.enabled = false;
-		tp.duration = 0.3f;
+		var tp = Tween<TweenPosition>(panel.transform, panel, "endMove");
 		tp.from = new Vector3(-800f, 0f, 0f);
 		tp.to = Vector3.zero;
-		tp.eventReceiver = panel;
-		tp.callWhenFinished = "endMove";
 		var list = Child<UIDraggablePanel>(panel, "panel_list");
 		var grid = Child<UIGrid>(list.gameObject, "grid");
 		grid.arrangement = UIGrid.Arrangement.Vertical;

@@ -84,13 +84,9 @@ public class StartTests : HostTest
 		loading.objRight = Child<UISprite>(loading.gameObject, "right");
 		foreach (var half in new Component[] { loading.objLeft, loading.objRight })
 		{
-			var tween = half.gameObject.AddComponent<TweenPosition>();
-			tween.enabled = false;
-			tween.duration = 0.3f;
+			var tween = Tween<TweenPosition>(half, loading.gameObject, "endClose");
 			tween.from = half.transform.localPosition = new Vector3(half == loading.objLeft ? -1333 : 1376, 0, 0);
 			tween.to = new Vector3(half == loading.objLeft ? -633 : 672, 0, 0);
-			tween.eventReceiver = loading.gameObject;
-			tween.callWhenFinished = "endClose";
 		}
 		loading.slider_progress = Child<UISlider>(loading.gameObject, "slider");
 		loading.label_percent = Child<UILabel>(loading.gameObject, "label_percent");
