@@ -69,8 +69,7 @@ namespace UnityEngine
         {
             this.name = name;
             Engine.Register(this);
-            var t = new Transform();
-            Attach(t);
+            Attach(new Transform());
         }
 
         internal void Attach(Component c)
