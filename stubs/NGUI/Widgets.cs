@@ -71,15 +71,15 @@ public class UIGrid : MonoBehaviour
 
     public void Reposition()
     {
-        int x = 0;
+        int cell = 0;
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform t = transform.GetChild(i);
             if (!t.gameObject.activeSelf) continue;
             t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, 0, t.localPosition.z)
-                : new Vector3(0, -cellHeight * x, t.localPosition.z);
-            ++x;
+                ? new Vector3(cellWidth * cell, 0, t.localPosition.z)
+                : new Vector3(0, -cellHeight * cell, t.localPosition.z);
+            ++cell;
         }
     }
 }
