@@ -8,19 +8,19 @@ namespace UnityEngine
 {
     public static class Application
     {
-        static string dataPath;
+        static string persistentPath;
 
         /// <summary>Where saves go: set by the host, else a folder in the user's local data.</summary>
         public static string persistentDataPath
         {
             get
             {
-                if (dataPath == null)
-                    dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "GameStandIn");
-                Directory.CreateDirectory(dataPath);
-                return dataPath;
+                if (persistentPath == null)
+                    persistentPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "GameStandIn");
+                Directory.CreateDirectory(persistentPath);
+                return persistentPath;
             }
-            set { dataPath = value; }
+            set { persistentPath = value; }
         }
 
         /// <summary>Replaces the loaded objects (all but those kept by DontDestroyOnLoad) at the end of this frame.</summary>
