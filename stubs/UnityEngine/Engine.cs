@@ -37,10 +37,10 @@ namespace UnityEngine
         /// <summary>Registers a prefab under its Resources path. It stays an asset until instantiated.</summary>
         public static GameObject RegisterPrefab(string path, Func<GameObject> build)
         {
-            bool was = buildingAsset;
+            bool outerAsset = buildingAsset;
             buildingAsset = true;
             try { return prefabs[path] = build(); }
-            finally { buildingAsset = was; }
+            finally { buildingAsset = outerAsset; }
         }
 
         internal static GameObject Prefab(string path) { return prefabs.TryGetValue(path, out var go) ? go : null; }
@@ -386,11 +386,11 @@ namespace UnityEngine
             var made = new List<Component>();
             var outer = building;
             building = made;
-            bool asset = buildingAsset;
+            bool outerAsset = buildingAsset;
             buildingAsset = false;
             GameObject copy;
             try { copy = CopyTree(source, null, map); }
-            finally { building = outer; buildingAsset = asset; }
+            finally { building = outer; buildingAsset = outerAsset; }
             copy.name = source.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
