@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J4: keyframe animations from the .gs files, played by csGsScript, csGsScript2 and the ScriptData players.</summary>
+/// <summary>Keyframe animations from the .gs files, played by csGsScript, csGsScript2 and the ScriptData players.</summary>
 public class AnimationTests : HostTest
 {
 	static void Ticks(int count, float dt) { for (int i = 0; i < count; i++) Engine.Frame(dt); }

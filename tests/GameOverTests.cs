@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J21 game over and results, J22 pause. The game scene's main loop is not in the code: the host builds
+/// Game over, results and pause. The game scene's main loop is not in the code: the host builds
 /// GAME_MGR, UI_GAME and the game-over prefabs and sets the run's figures in PlayingData as the loop would.
 /// </summary>
 public class GameOverTests : HostTest

@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J8 heroes (csSelHeroPanel, SelHeroPanel) and J9 costumes (csSelectCostumePanel), from the menu.</summary>
+/// <summary>Heroes (csSelHeroPanel, SelHeroPanel) and costumes (csSelectCostumePanel), from the menu.</summary>
 public class HeroCostumeTests : HostTest
 {
 	static MyData My { get { return Singleton<csCommonData>.Instance.myData; } }
@@ -115,7 +115,7 @@ public class HeroCostumeTests : HostTest
 	}
 
 	[Fact]
-	public void J8_hero_panel_from_the_menu_buys_selects_relays_and_levels_up()
+	public void Hero_panel_from_the_menu_buys_selects_relays_and_levels_up()
 	{
 		var menu = Menu();
 		My.goldCount = 100;
@@ -153,7 +153,7 @@ public class HeroCostumeTests : HostTest
 	}
 
 	[Fact]
-	public void J8_scene_hero_panel_opens_heroes_by_achievements_buys_with_coins_and_levels_up()
+	public void Scene_hero_panel_opens_heroes_by_achievements_buys_with_coins_and_levels_up()
 	{
 		var menu = Menu();
 		var panel = SceneSelHero(menu);
@@ -316,7 +316,7 @@ public class HeroCostumeTests : HostTest
 	}
 
 	[Fact]
-	public void J9_costume_panel_from_the_menu_shows_equips_buys_sells_and_upgrades()
+	public void Costume_panel_from_the_menu_shows_equips_buys_sells_and_upgrades()
 	{
 		var menu = Menu();
 		var panel = OpenCostumes(menu);

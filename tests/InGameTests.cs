@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J23 to J26: the game scene's parts (monsters, pet, hazards, flying pickups), built as the scene holds them and called as the game loop would.</summary>
+/// <summary>The game scene's parts (monsters, pet, hazards, flying pickups), built as the scene holds them and called as the game loop would.</summary>
 public class InGameTests : HostTest
 {
 	static void Ticks(int count, float dt = 1f / 30) { for (int i = 0; i < count; i++) Engine.Frame(dt); }
@@ -39,7 +39,7 @@ public class InGameTests : HostTest
 		return ui;
 	}
 
-	// ---- J23 monsters ----
+	// ---- monsters ----
 
 	static csMon Monster(bool guard)
 	{
@@ -128,7 +128,7 @@ public class InGameTests : HostTest
 		Assert.Equal("MON_GUARD", guard.gameObject.tag);
 	}
 
-	// ---- J24 game pet ----
+	// ---- game pet ----
 
 	/// <summary>The hero at x 200 heading right with his side slots 80 to his left and right, and the pet at x 400 facing right as built, with its waiting tween (looping, as the prefab's), idle player and three hidden effects.</summary>
 	static csPet Pet()
@@ -222,7 +222,7 @@ public class InGameTests : HostTest
 		}
 	}
 
-	// ---- J25 hazards ----
+	// ---- hazards ----
 
 	/// <summary>A beam as the scene holds it, hidden: its sound, the animator with the ready and fire clips (fire plays once) and the beam sprite.</summary>
 	static csBeam Beam()
@@ -324,7 +324,7 @@ public class InGameTests : HostTest
 		Assert.True(print == null);
 	}
 
-	// ---- J26 flying pickups ----
+	// ---- flying pickups ----
 
 	/// <summary>A fever icon as its prefab holds it: the item sprite and the waiting position and shrink tweens.</summary>
 	static GameObject FeverIcon(string name, bool pooled)

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J13 Daily missions (MissionPanel, csMissionPanel, missionCheck, prize and box popup); J14 Trophies (TrophyPanel, csTrophyPanel, TrophyItem).</summary>
+/// <summary>Daily missions (MissionPanel, csMissionPanel, missionCheck, prize and box popup); trophies (TrophyPanel, csTrophyPanel, TrophyItem).</summary>
 public class MissionTrophyTests : HostTest
 {
 	static csCommonData Data { get { return Singleton<csCommonData>.Instance; } }
@@ -228,7 +228,7 @@ public class MissionTrophyTests : HostTest
 		Assert.Equal(coins + 800, Data.myData.coinCount);
 	}
 
-	// ---- J14 trophies ----
+	// ---- trophies ----
 
 	static GameObject TrophyItem(string name)
 	{

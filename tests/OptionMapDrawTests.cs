@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J18 options and sound, J19 world map, J20 gift draw.</summary>
+/// <summary>Options and sound, world map, gift draw.</summary>
 public class OptionMapDrawTests : HostTest
 {
 	static csCommonData Data { get { return Singleton<csCommonData>.Instance; } }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J10 Pets: csSelPetPanel from the menu's pet button, the paid draw and the hatching, the effect board and its slot roll.</summary>
+/// <summary>Pets: csSelPetPanel from the menu's pet button, the paid draw and the hatching, the effect board and its slot roll.</summary>
 public class PetTests : HostTest
 {
 	static csCommonData Common { get { return Singleton<csCommonData>.Instance; } }

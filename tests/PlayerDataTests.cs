@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J5 Player data: csSaveUserData's PlayerPrefs keys, and MyData saved whole by UserData.</summary>
+/// <summary>Player data: csSaveUserData's PlayerPrefs keys, and MyData saved whole by UserData.</summary>
 public class PlayerDataTests : HostTest
 {
 	// A day's missions that have not run out, so the next start keeps them.

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J6: pools and map data.</summary>
+/// <summary>Pools and map data.</summary>
 public class PoolAndMapTests : HostTest
 {
 	static List<GameObject> InUse(MemoryPool pool) { return pool.Cast<GameObject>().ToList(); }

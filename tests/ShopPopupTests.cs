@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J11 Shop (csInappPanel, gold through AndroidManager and the store, coin and wing-egg packs for gold,
-/// csShopTitleScript, csShopIcon) and J12 Popups (csPopup with csPopupBoard).</summary>
+/// <summary>Shop (csInappPanel, gold through AndroidManager and the store, coin and wing-egg packs for gold,
+/// csShopTitleScript, csShopIcon) and popups (csPopup with csPopupBoard).</summary>
 public class ShopPopupTests : HostTest
 {
 	static csMainMenu ShopMenu()

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J15 ranking, J16 friend invites, J17 gift inbox: the menu's lists of what the game server sends.</summary>
+/// <summary>Ranking, friend invites, gift inbox: the menu's lists of what the game server sends.</summary>
 public class SocialTests : HostTest
 {
 	static csCommonData Data { get { return Singleton<csCommonData>.Instance; } }

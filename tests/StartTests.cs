@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J1, J2, J3 and J7: the example's start, from the intro movie through the loading screen to the main menu.</summary>
+/// <summary>The example's start, from the intro movie through the loading screen to the main menu.</summary>
 public class StartTests : HostTest
 {
 	[Fact]
