@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>Pets: csSelPetPanel from the menu's pet button, the paid draw and the hatching, the effect board and its slot roll.</summary>
 public class PetTests : HostTest
 {
-	static csCommonData Common { get { return Singleton<csCommonData>.Instance; } }
+	static csCommonData Data { get { return Singleton<csCommonData>.Instance; } }
 
 	/// <summary>The pet panel (eight icons, info and current boards), page dots, info panel, draw, hatching, effect board and roll.</summary>
 	static void PetPrefabs()
@@ -111,7 +111,7 @@ public class PetTests : HostTest
 	[Fact]
 	public void The_pet_button_opens_the_panel_on_pet_0_and_a_select_moves_the_menu_pet()
 	{
-		Common.myData.petData[5].isGain = true;
+		Data.myData.petData[5].isGain = true;
 		var panel = OpenPanel(out var menu);
 		var info = panel.panel_petInfo;
 		var open = info.panel_open.GetComponent<csPetOpenPanel>();
@@ -166,7 +166,7 @@ public class PetTests : HostTest
 	[Fact]
 	public void A_paid_draw_hatches_a_random_pet_after_six_touches_which_is_owned_selected_and_saved()
 	{
-		Common.myData.goldCount = 25;
+		Data.myData.goldCount = 25;
 		var panel = OpenPanel(out var menu);
 		panel.OnClickPetLottery();
 		var lottery = All<csPetLottery>(panel).Single();
@@ -175,7 +175,7 @@ public class PetTests : HostTest
 		Assert.Equal(1f, lottery.sprite_mask.alpha);
 
 		lottery.OnClickLottery20();
-		Assert.Equal(5, Common.myData.goldCount);
+		Assert.Equal(5, Data.myData.goldCount);
 		Engine.Run(0.5f);
 		Assert.True(lottery == null);
 		var born = All<csBornPet>(panel).Single();
@@ -197,17 +197,17 @@ public class PetTests : HostTest
 		Engine.Run(1);
 		Assert.Equal(0f, born.panel_bg.alpha);
 		Assert.True(born.sprite_congs.gameObject.activeSelf);
-		Assert.Equal(0, Common.myData.selectedPet);
+		Assert.Equal(0, Data.myData.selectedPet);
 
 		// Closable once the result has looped: the pet is owned, selected on its page, and saved.
 		Engine.Run(1);
 		born.OnClickClose();
 		Engine.Run(1);
 		Assert.True(born == null);
-		int pet = Common.myData.selectedPet;
+		int pet = Data.myData.selectedPet;
 		Random.InitState(7);
 		Assert.Equal(Random.Range(1, csCommonData.HERO_PETNUM + 1), pet);
-		Assert.True(Common.myData.petData[pet].isGain);
+		Assert.True(Data.myData.petData[pet].isGain);
 		Assert.Equal(pet / 8, panel.current_page);
 		Assert.Equal(pet, panel.m_iFocus);
 		Assert.Equal(pet, new UserData().BinaryDeserialize<MyData>().selectedPet);
@@ -218,7 +218,7 @@ public class PetTests : HostTest
 	[Fact]
 	public void The_effect_board_shows_the_focused_pets_slots_with_add_or_change_buttons()
 	{
-		var pet = Common.myData.petData[17];
+		var pet = Data.myData.petData[17];
 		pet.isGain = true;
 		pet.effKind = new[] { 2, 1, 0 };
 		pet.effValue = new[] { 3, 5, 0 };
@@ -318,8 +318,8 @@ public class PetTests : HostTest
 	[Fact]
 	public void Effect_slots_read_empty_filled_or_blocked_by_the_pets_slot_count()
 	{
-		Common.myData.petData[5] = new PetData { isGain = true, effKind = new[] { 1, 0, 2 }, effValue = new[] { 4, 0, 9 } };
-		Common.myData.petData[17] = new PetData { isGain = true, effKind = new[] { 2, 1, 2 }, effValue = new[] { 1, 5, 7 } };
+		Data.myData.petData[5] = new PetData { isGain = true, effKind = new[] { 1, 0, 2 }, effValue = new[] { 4, 0, 9 } };
+		Data.myData.petData[17] = new PetData { isGain = true, effKind = new[] { 2, 1, 2 }, effValue = new[] { 1, 5, 7 } };
 		var panel = OpenPanel(out var menu);
 		var open = panel.panel_petInfo.panel_open.GetComponent<csPetOpenPanel>();
 
@@ -349,7 +349,7 @@ public class PetTests : HostTest
 	[Fact]
 	public void A_draw_needs_its_gold_and_closing_without_one_hatches_nothing()
 	{
-		Common.myData.goldCount = 9;
+		Data.myData.goldCount = 9;
 		var panel = OpenPanel(out var menu);
 		panel.OnClickPetLottery();
 		Engine.Run(0.5f);
@@ -357,8 +357,8 @@ public class PetTests : HostTest
 
 		lottery.OnClickLottery10();
 		Engine.Run(0.5f);
-		Assert.Equal(9, Common.myData.goldCount);
-		Assert.Equal(Common.StringValue["noGold"], Popups().Single().board.GetComponent<csPopupBoard>().label_contents.text);
+		Assert.Equal(9, Data.myData.goldCount);
+		Assert.Equal(Data.StringValue["noGold"], Popups().Single().board.GetComponent<csPopupBoard>().label_contents.text);
 		Assert.True(lottery != null);
 		ShopPrefab();
 		Popups().Single().onClickButtonYes();
@@ -379,7 +379,7 @@ public class PetTests : HostTest
 		lottery.OnClickLottery1();
 		lottery.OnClickClose();
 		Engine.Run(0.5f);
-		Assert.Equal(8, Common.myData.goldCount);
+		Assert.Equal(8, Data.myData.goldCount);
 		Assert.Single(All<csBornPet>(panel));
 	}
 
