@@ -85,7 +85,7 @@ public class HeroCostumeTests : HostTest
 			p = menu.panel_selHero = Child<SelHeroPanel>(menu.transform.parent.gameObject, "panel_selHero");
 			p.gameObject.SetActive(false);
 			var grid = Child<UIGrid>(Child<UIPanel>(p.gameObject, "DraggablePanel").gameObject, "UIGrid");
-			p._heroCards = Enumerable.Range(0, 4).Select(i =>
+			p._heroCards = Enumerable.Range(0, csCommonData.HERO_MAXNUM).Select(i =>
 			{
 				var card = Child<HeroCard>(grid.gameObject, "card " + i);
 				Child<UISprite>(card.gameObject, "card_art");

@@ -43,7 +43,7 @@ public class SocialTests : HostTest
 
 	static RankData Player(int place)
 	{
-		return new RankData { userName = "p" + place, score = 100000 - place, heroNum = place % 4, hatNum = place % 24, bodyNum = 1, mantoNum = 2, legNum = 3 };
+		return new RankData { userName = "p" + place, score = 100000 - place, heroNum = place % csCommonData.HERO_MAXNUM, hatNum = place % 24, bodyNum = 1, mantoNum = 2, legNum = 3 };
 	}
 
 	[Fact]
