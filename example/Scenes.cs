@@ -65,8 +65,7 @@ public static class Scenes
 
 		menu.panel_popup = Child<UIPanel>(root, "panel_popup");
 		menu.panel_popup.gameObject.tag = "POPUP_PANEL";
-		var mask = Child<BoxCollider>(root, "mask_scroll");
-		mask.gameObject.tag = "UI_MASK_SCROLL";
+		Child<BoxCollider>(root, "mask_scroll").gameObject.tag = "UI_MASK_SCROLL";
 	}
 
 	/// <summary>A new child object of parent named name, with a T on it.</summary>

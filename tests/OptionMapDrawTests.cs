@@ -110,8 +110,7 @@ public class OptionMapDrawTests : HostTest
 	[Fact]
 	public void Effects_play_by_id_from_snd_eff_only_while_on_and_under_100()
 	{
-		var mgr = Singleton<csSoundMgr>.Instance;
-		Assert.Equal(Common.sndEffFileName, mgr.clip_eff.Select(c => c.name));
+		Assert.Equal(Common.sndEffFileName, Singleton<csSoundMgr>.Instance.clip_eff.Select(c => c.name));
 
 		AudioSource.played.Clear();
 		Data.playSound(21);

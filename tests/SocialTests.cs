@@ -21,8 +21,7 @@ public class SocialTests : HostTest
 	// The ranking board held by the menu scene, and the row prefab.
 	static void RankingBoard(csMainMenu menu)
 	{
-		GameObject root = menu.transform.parent.gameObject;
-		menu.panel_rankList = Child<UIDraggablePanel>(root, "panel_rankList");
+		menu.panel_rankList = Child<UIDraggablePanel>(menu.transform.parent.gameObject, "panel_rankList");
 		menu.grid_rank = Child<UIGrid>(menu.panel_rankList.gameObject, "grid_rank");
 		menu.grid_rank.arrangement = UIGrid.Arrangement.Vertical;
 		menu.grid_rank.cellHeight = 100f;
