@@ -92,7 +92,7 @@ public class csGsScript : MonoBehaviour
 	public void setSpeed(int framePerSecond)
 	{
 		m_iFPS = framePerSecond;
-		m_fTimePerFrame = 1f / (float)m_iFPS;
+		m_fTimePerFrame = 1f / m_iFPS;
 	}
 	
 	/// <summary>

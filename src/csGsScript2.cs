@@ -255,7 +255,7 @@ public class csGsScript2 : MonoBehaviour {
    				node[current_node_count].timeLine = new float [m_iMaxFrame,7];
    				node[current_node_count].anchorPos[0] = node[current_node_count].anchorPos[1] = 0;
    				for(int i = 0 ; i < m_iMaxFrame ; i++) {
-   					node[current_node_count].timeLine[i,(int)0] = 0;
+   					node[current_node_count].timeLine[i,0] = 0;
    				}
    				node[current_node_count].startIndex = 0;
    			} else if(element.Attributes[i_attr].name == "clip") {
@@ -292,13 +292,13 @@ public class csGsScript2 : MonoBehaviour {
    				// scale and full alpha. It is not copied from m_iLastTimeIndex, which still holds
    				// the previous node's last key.
    				if(timeline_index == node[current_node_count].startIndex) {
-   					node[current_node_count].timeLine[(int)timeline_index,0] = 1; //show
-		   			node[current_node_count].timeLine[(int)timeline_index,1] = 0; //xpos
-		   			node[current_node_count].timeLine[(int)timeline_index,2] = 0; //ypos
-		   			node[current_node_count].timeLine[(int)timeline_index,3] = 0; //angle
-		   			node[current_node_count].timeLine[(int)timeline_index,4] = 1; //xscale
-		   			node[current_node_count].timeLine[(int)timeline_index,5] = 1; //yscale
-		   			node[current_node_count].timeLine[(int)timeline_index,6] = 255;//alpha, 255 is 1
+   					node[current_node_count].timeLine[timeline_index,0] = 1; //show
+		   			node[current_node_count].timeLine[timeline_index,1] = 0; //xpos
+		   			node[current_node_count].timeLine[timeline_index,2] = 0; //ypos
+		   			node[current_node_count].timeLine[timeline_index,3] = 0; //angle
+		   			node[current_node_count].timeLine[timeline_index,4] = 1; //xscale
+		   			node[current_node_count].timeLine[timeline_index,5] = 1; //yscale
+		   			node[current_node_count].timeLine[timeline_index,6] = 255;//alpha, 255 is 1
    				} else if(timeline_index > m_iLastTimeIndex) {
    					// Frames between two keyframes copy the previous key's values, so a part holds
    					// its pose and jumps at the next key with no interpolation. For example, with
@@ -306,32 +306,32 @@ public class csGsScript2 : MonoBehaviour {
    					// overwrite frame 5.
    					for(int index = m_iLastTimeIndex+1; index <= timeline_index; ++index) {
    						for(int j = 0 ; j < 7 ; j++) {
-   							node[current_node_count].timeLine[(int)index,j]
-   								= node[current_node_count].timeLine[(int)m_iLastTimeIndex,j];
+   							node[current_node_count].timeLine[index,j]
+   								= node[current_node_count].timeLine[m_iLastTimeIndex,j];
    						}
    					}
    				}
    				m_iLastTimeIndex = timeline_index;
    			} else if(element.Attributes[i_attr].name == "Motion_X") {
-   				node[current_node_count].timeLine[(int)timeline_index,1] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
+   				node[current_node_count].timeLine[timeline_index,1] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			} else if(element.Attributes[i_attr].name == "Motion_Y") {
-   				node[current_node_count].timeLine[(int)timeline_index,2] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
+   				node[current_node_count].timeLine[timeline_index,2] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			} else if(element.Attributes[i_attr].name == "Rotation_Z") {
    				// Rotation is negated and wrapped into [0, 360). For example, 30 becomes 330 and
    				// -30 becomes 30.
-   				node[current_node_count].timeLine[(int)timeline_index,3] = 0-float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture);
-   				while(node[current_node_count].timeLine[(int)timeline_index,3]<0)
-   					node[current_node_count].timeLine[(int)timeline_index,3] += 360;
+   				node[current_node_count].timeLine[timeline_index,3] = 0-float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture);
+   				while(node[current_node_count].timeLine[timeline_index,3]<0)
+   					node[current_node_count].timeLine[timeline_index,3] += 360;
    			} else if(element.Attributes[i_attr].name == "Scale_X") {
-   				node[current_node_count].timeLine[(int)timeline_index,4] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
+   				node[current_node_count].timeLine[timeline_index,4] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			} else if(element.Attributes[i_attr].name == "Scale_Y") {
-   				node[current_node_count].timeLine[(int)timeline_index,5] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
+   				node[current_node_count].timeLine[timeline_index,5] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			} else if(element.Attributes[i_attr].name == "Skew_X") {
    				tempSkew_X = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			} else if(element.Attributes[i_attr].name == "Skew_Y") {
    				tempSkew_Y = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			} else if(element.Attributes[i_attr].name == "Alpha") {
-   				node[current_node_count].timeLine[(int)timeline_index,6] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
+   				node[current_node_count].timeLine[timeline_index,6] = float.Parse(element.Attributes[i_attr].value, CultureInfo.InvariantCulture); 
    			}
    		}
    	}
@@ -339,9 +339,9 @@ public class csGsScript2 : MonoBehaviour {
    		// Equal non-zero skews are applied as a rotation and replace any Rotation_Z on this
    		// keyframe. For example, skew 20/20 gives an angle of 340.
    		if(tempSkew_X != 0 && tempSkew_X == tempSkew_Y) {
-   			node[current_node_count].timeLine[(int)timeline_index,3] = -tempSkew_X;
-				while(node[current_node_count].timeLine[(int)timeline_index,3]<0)
-					node[current_node_count].timeLine[(int)timeline_index,3] += 360;
+   			node[current_node_count].timeLine[timeline_index,3] = -tempSkew_X;
+				while(node[current_node_count].timeLine[timeline_index,3]<0)
+					node[current_node_count].timeLine[timeline_index,3] += 360;
    		}
    	}
    	i_attr = 0;

@@ -126,7 +126,7 @@ public class csGsScriptExData : MonoBehaviour
 	public void setSpeed(int framePerSecond)
 	{
 		m_iFPS = framePerSecond;
-		m_fTimePerFrame = 1f / (float)m_iFPS;
+		m_fTimePerFrame = 1f / m_iFPS;
 	}
 	
 	public void startAni(bool isLoop, bool isDelete = false)

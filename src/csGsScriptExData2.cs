@@ -153,7 +153,7 @@ public class csGsScriptExData2 : MonoBehaviour
 	public void setSpeed(int framePerSecond)
 	{
 		m_iFPS = framePerSecond;
-		m_fTimePerFrame = 1f / (float)m_iFPS;
+		m_fTimePerFrame = 1f / m_iFPS;
 	}
 	
 	public void startAni(bool isLoop, bool isDelete)

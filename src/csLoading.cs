@@ -138,12 +138,12 @@ public class csLoading : MonoBehaviour {
 
 		// Each half slides out from wherever it currently is to a fixed off-screen x.
 		Vector3 pos = objLeft.transform.localPosition;
-		TweenPosition tpL= (TweenPosition)objLeft.transform.GetComponent<TweenPosition>();
+		TweenPosition tpL= objLeft.transform.GetComponent<TweenPosition>();
 		tpL.from = pos;
 		pos.x = -1333.0f;
 		tpL.to = pos;
 		pos = objRight.transform.localPosition;
-		TweenPosition tpR= (TweenPosition)objRight.transform.GetComponent<TweenPosition>();
+		TweenPosition tpR= objRight.transform.GetComponent<TweenPosition>();
 		tpR.from = pos;
 		pos.x = 1376f;
 		tpR.to = pos;			

@@ -16,7 +16,7 @@ public class csMsgPanel : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Overwrites any tween assigned in the inspector with the one on this object.
-		tp = (TweenPosition)transform.GetComponent<TweenPosition>(); 
+		tp = transform.GetComponent<TweenPosition>(); 
 	}
 
 	public void initMsgPanel(csMainMenu mMgr) {

@@ -34,7 +34,7 @@ public class csOptionPanel : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		tp = (TweenPosition)transform.GetComponent<TweenPosition>(); 
+		tp = transform.GetComponent<TweenPosition>(); 
 		mainMenuObj = GameObject.FindGameObjectWithTag("MAIN_MENU");
 
 		// Options must be read before the buttons are placed, since placement only moves switches

@@ -23,7 +23,7 @@ public class csTrophyPanel : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		tp = (TweenPosition)transform.GetComponent<TweenPosition>(); 
+		tp = transform.GetComponent<TweenPosition>(); 
 	}
 
 	public void initMsgPanel(csMainMenu mMgr) {
