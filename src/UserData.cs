@@ -21,8 +21,7 @@ public class UserData
 		using(FileStream stream = new FileStream(FilePath(), FileMode.Create))
 		using(XmlDictionaryWriter writer = XmlDictionaryWriter.CreateBinaryWriter(stream))
 		{
-			DataContractSerializer serializer = new DataContractSerializer(typeof(T));
-			serializer.WriteObject(writer, data);
+			new DataContractSerializer(typeof(T)).WriteObject(writer, data);
 		}
 	}
 	
@@ -37,8 +36,7 @@ public class UserData
 		using(FileStream stream = new FileStream(FilePath(), FileMode.Open))
 		using(XmlDictionaryReader reader = XmlDictionaryReader.CreateBinaryReader(stream, XmlDictionaryReaderQuotas.Max))
 		{
-			DataContractSerializer serializer = new DataContractSerializer(typeof(T));
-			return (T)serializer.ReadObject(reader);
+			return (T)new DataContractSerializer(typeof(T)).ReadObject(reader);
 		}
 	}
 }

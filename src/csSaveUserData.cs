@@ -1022,8 +1022,7 @@ public class csSaveUserData
 	
 	public CostumeData GetHatSlot(int index)
 	{
-		CostumeData cData = GetCostumeData(index, _hatSlot);
-		return cData;
+		return GetCostumeData(index, _hatSlot);
 	}
 	
 	public void SetHatSlot(int index, CostumeData cData)
@@ -1040,8 +1039,7 @@ public class csSaveUserData
 	
 	public CostumeData GetBodySlot(int index)
 	{
-		CostumeData cData = GetCostumeData(index, _bodySlot);
-		return cData;
+		return GetCostumeData(index, _bodySlot);
 	}
 	
 	public void SetBodySlot(int index, CostumeData cData)
@@ -1060,8 +1058,7 @@ public class csSaveUserData
 	
 	public CostumeData GetMantoSlot(int index)
 	{
-		CostumeData cData = GetCostumeData(index, _mantoSlot);
-		return cData;
+		return GetCostumeData(index, _mantoSlot);
 	}
 	
 	public void SetMantoSlot(int index, CostumeData cData)
@@ -1078,8 +1075,7 @@ public class csSaveUserData
 	
 	public CostumeData GetShoesSlot(int index)
 	{
-		CostumeData cData = GetCostumeData(index, _shoesSlot);
-		return cData;
+		return GetCostumeData(index, _shoesSlot);
 	}
 	
 	public void SetShoesSlot(int index, CostumeData cData)
