@@ -13,15 +13,15 @@ public class MyData
 	public int selectedHero = 0;
 	// -1 is no relay hero.
 	public int selectedRelay = -1;
-	public int[] hero_lv = new int[4] { 1, 1, 1, 1 };
-	public bool[] hero_open = new bool[4] { true, false, false, false };
-	public bool[] hero_gain = new bool[4] { true, false, false, false };
-	public bool[] hero_commingSoon = new bool[4];
+	public int[] hero_lv = new int[csCommonData.HERO_MAXNUM] { 1, 1, 1, 1 };
+	public bool[] hero_open = new bool[csCommonData.HERO_MAXNUM] { true, false, false, false };
+	public bool[] hero_gain = new bool[csCommonData.HERO_MAXNUM] { true, false, false, false };
+	public bool[] hero_commingSoon = new bool[csCommonData.HERO_MAXNUM];
 	public int bestScore = 0;
 	/// <summary>
 	/// Best floor reached, one entry per hero, indexed by heroNum.
 	/// </summary>
-	public int[] totalFloorCount = new int[4];
+	public int[] totalFloorCount = new int[csCommonData.HERO_MAXNUM];
 	/// <summary>
 	/// 0 music, 1 sound effects, 2 push; all on to start.
 	/// </summary>

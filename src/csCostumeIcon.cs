@@ -25,7 +25,7 @@ public class csCostumeIcon : MonoBehaviour {
 	public void setIcon(){
 		m_iCostumeKind = selCostumePanel.m_iCostumeKind;
 		// Slot index runs across pages, for example page 2 and cell 5 give slot 29.
-		m_iIconIndex = 12*selCostumePanel.current_page+index;
+		m_iIconIndex = csSelectCostumePanel.COUNTPERPAGE*selCostumePanel.current_page+index;
 		int card_num = 0;
 		bool bIsExistingItem = false;
 		if(m_iCostumeKind==0){

@@ -28,7 +28,7 @@ public class csHeroCard : MonoBehaviour {
 		
 		// Only heroes 0 to 3 exist. Higher slots show as empty "card3" backgrounds with everything
 		// else hidden.
-		if(hIndex >= 4){
+		if(hIndex >= csCommonData.HERO_MAXNUM){
 
 			m_bIsEmpty = true;
 			// The whole tree is hidden first, then the card and its background are re-enabled, so

@@ -316,7 +316,7 @@ public class csSaveUserData
 		bool[] boolArr;
 		if(heroOpen.Equals(string.Empty))
 		{
-			boolArr = new bool[4];
+			boolArr = new bool[csCommonData.HERO_MAXNUM];
 			boolArr[0] = true;
 		}
 		else
@@ -342,7 +342,7 @@ public class csSaveUserData
 	/// </summary>
 	public void SetHeroOpen(int index, bool isOpen)
 	{
-		if(index >= 4)
+		if(index >= csCommonData.HERO_MAXNUM)
 		{
 			Debug.LogError("arr over!");
 		}
@@ -366,7 +366,7 @@ public class csSaveUserData
 		bool[] boolArr;
 		if(heroGain.Equals(string.Empty))
 		{
-			boolArr = new bool[4];
+			boolArr = new bool[csCommonData.HERO_MAXNUM];
 			boolArr[0] = true;
 		}
 		else
@@ -386,7 +386,7 @@ public class csSaveUserData
 	
 	public void SetHeroGain(int index, bool isGain)
 	{
-		if(index >= 4)
+		if(index >= csCommonData.HERO_MAXNUM)
 		{
 			Debug.LogError("arr over!");
 		}
@@ -412,7 +412,7 @@ public class csSaveUserData
 		int[] intArr;
 		if(heroLv.Equals(string.Empty))
 		{
-			intArr = new int[4];
+			intArr = new int[csCommonData.HERO_MAXNUM];
 			for(int i = 0;i < intArr.Length;++i)
 			{
 				intArr[i] = 1;
@@ -435,7 +435,7 @@ public class csSaveUserData
 	
 	public void SetHeroLv(int index, int Lv)
 	{
-		if(index >= 4)
+		if(index >= csCommonData.HERO_MAXNUM)
 		{
 			Debug.LogError("arr over!");
 		}

@@ -9,7 +9,7 @@ public class csSelHeroPanel : MonoBehaviour
 {	
 	public csMainMenu		menuMgr;
 	
-	public csHeroCard []	heroCard = new csHeroCard[3];
+	public csHeroCard []	heroCard = new csHeroCard[HEROCARD_NUM];
 	public UISprite 		sprite_focus;
 	
 	public UIPanel 			panel_currentHeroInfo;
@@ -148,9 +148,8 @@ public class csSelHeroPanel : MonoBehaviour
 	
 	public void clickHeroIcon(int index, Vector3 pos)
 	{
-		// The absolute hero index, e.g. page 2, slot 1 gives 7. The literal 3 has to stay equal to
-		// HEROCARD_NUM.
-		m_iFocus = (current_page * 3) + index;
+		// The absolute hero index, e.g. page 2, slot 1 gives 7.
+		m_iFocus = (current_page * HEROCARD_NUM) + index;
 			
 		if(sprite_focus.gameObject.active == false)
 		{
