@@ -194,7 +194,7 @@ public class csCosutmeUpgradePanel : MonoBehaviour {
 	}
 	
 	public void OnClickClose() {
-		Singleton<csCommonData>.Instance.playSound(1);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 		DestroyImmediate(gameObject);
 	}
 	

@@ -357,7 +357,7 @@ public class csInappPanel : MonoBehaviour
         // plays.
         m_bIsOpenMove = true;
         tp.Play(true);
-        Singleton<csCommonData>.Instance.playSound(2);
+        Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
     }
 
     IEnumerator startClose()
@@ -365,7 +365,7 @@ public class csInappPanel : MonoBehaviour
         yield return new WaitForEndOfFrame();
         m_bIsOpenMove = false;
         tp.Play(false);
-        Singleton<csCommonData>.Instance.playSound(2);
+        Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
     }
 
     /// <summary>
@@ -392,7 +392,7 @@ public class csInappPanel : MonoBehaviour
 
     public void OnClickClose()
     {
-        Singleton<csCommonData>.Instance.playSound(1);
+        Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
         StartCoroutine(startClose());
     }
 

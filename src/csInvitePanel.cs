@@ -59,7 +59,7 @@ public class csInvitePanel : MonoBehaviour {
         yield return new WaitForEndOfFrame();
         m_bIsOpenMove = true;
         tp.Play(true);
-        Singleton<csCommonData>.Instance.playSound(2);
+        Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
     }
 
     IEnumerator startClose()
@@ -67,12 +67,12 @@ public class csInvitePanel : MonoBehaviour {
         yield return new WaitForEndOfFrame();
         m_bIsOpenMove = false;
         tp.Play(false);
-        Singleton<csCommonData>.Instance.playSound(2);
+        Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
     }
 
     public void OnClickClose()
     {
-        Singleton<csCommonData>.Instance.playSound(1);
+        Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
         StartCoroutine(startClose());
     }
 

@@ -89,7 +89,7 @@ public class csLoading : MonoBehaviour {
 		objRight.transform.GetComponent<TweenPosition>().Play(true);
 
 		yield return new WaitForSeconds( 0.4f );
-		Singleton<csCommonData>.Instance.playSound(6);
+		Singleton<csCommonData>.Instance.playSound((int)eSOUND_LIST.SOUND_DOOR);
 	}
 
 	/// <summary>

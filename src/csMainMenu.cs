@@ -131,7 +131,7 @@ public class csMainMenu : MonoBehaviour
 	/// button sound.
 	/// </summary>
 	GameObject makePanel(string path) {
-		Singleton<csCommonData>.Instance.playSound(1);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 		GameObject obj = (GameObject)Instantiate(Resources.Load(path));
 		Vector3 pos = obj.transform.localPosition;
 		obj.transform.parent = panel_popup.transform;
@@ -248,7 +248,7 @@ public class csMainMenu : MonoBehaviour
 	}
 
 	void togglePanel(GameObject panel) {
-		Singleton<csCommonData>.Instance.playSound(1);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 		panel.SetActive(!panel.activeSelf);
 	}
 
@@ -261,7 +261,7 @@ public class csMainMenu : MonoBehaviour
 	/// from makeNumber.
 	/// </summary>
 	public void OnClickRanking() {
-		Singleton<csCommonData>.Instance.playSound(1);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 
 		for( int i = grid_rank.transform.childCount-1; i >= 0; i-- ) {
 			NGUITools.DestroyImmediate( grid_rank.transform.GetChild(i).gameObject );
@@ -287,7 +287,7 @@ public class csMainMenu : MonoBehaviour
 	/// that row's player and hero in costume; the same button again closes it.
 	/// </summary>
 	public void viewHeroCos(int index, float posY) {
-		Singleton<csCommonData>.Instance.playSound(1);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 
 		if(obj_heroCos.activeSelf && m_iHeroCosIndex == index) {
 			obj_heroCos.SetActive(false);
@@ -315,7 +315,7 @@ public class csMainMenu : MonoBehaviour
 	//////////////////////////////////////////////////////////
 
 	public void OnClickStart() {
-		Singleton<csCommonData>.Instance.playSound(1);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 		csLoadingMgr.startLoading("gameScene");
 	}
 

@@ -46,7 +46,7 @@ public class csMsgPanel : MonoBehaviour {
 		m_bIsOpenMove = true;
 		tp.Play(true);
 
-		Singleton<csCommonData>.Instance.playSound(2);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
 	}
 
 	IEnumerator startClose() {
@@ -55,7 +55,7 @@ public class csMsgPanel : MonoBehaviour {
 		m_bIsOpenMove = false;
 		tp.Play(false);
 
-		Singleton<csCommonData>.Instance.playSound(2);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
 	}
 
 	/// <summary>
@@ -71,7 +71,7 @@ public class csMsgPanel : MonoBehaviour {
 	}
 	
 	public void OnClickClose() {
-		Singleton<csCommonData>.Instance.playSound(1);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 		
 		StartCoroutine( startClose() );
 	}

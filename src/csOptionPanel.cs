@@ -207,7 +207,7 @@ public class csOptionPanel : MonoBehaviour {
 		m_bIsOpenMove = true;
 		tp.Play(true);
 		
-		Singleton<csCommonData>.Instance.playSound(2);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
 	}
 	
 	IEnumerator startClose() {
@@ -216,7 +216,7 @@ public class csOptionPanel : MonoBehaviour {
 		m_bIsOpenMove = false;
 		tp.Play(false);
 		
-		Singleton<csCommonData>.Instance.playSound(2);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
 	}
 
 	public void endMove() {
@@ -228,7 +228,7 @@ public class csOptionPanel : MonoBehaviour {
 	}
 	
 	public void OnClickClose() {
-		Singleton<csCommonData>.Instance.playSound(1);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 		
 		StartCoroutine( startClose() );
 	}

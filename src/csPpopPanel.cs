@@ -37,7 +37,7 @@ public class csPpopPanel : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 		m_bIsOpenMove = true;
 		tp.Play(true);
-		Singleton<csCommonData>.Instance.playSound(2);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
 	}
 	
 	IEnumerator startClose(){
@@ -45,7 +45,7 @@ public class csPpopPanel : MonoBehaviour {
 		m_bIsOpenMove = false;
 		
 		tp.Play(false);
-		Singleton<csCommonData>.Instance.playSound(2);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
 	}
 	
 	
@@ -61,7 +61,7 @@ public class csPpopPanel : MonoBehaviour {
 	}
 	
 	public void OnClickClose(){
-		Singleton<csCommonData>.Instance.playSound(1);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 		StartCoroutine(startClose());
 	}
 	

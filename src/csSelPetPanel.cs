@@ -65,7 +65,7 @@ public class csSelPetPanel : MonoBehaviour {
 		m_bIsOpenMove = true;
 		tp.Play(true);
 
-		Singleton<csCommonData>.Instance.playSound(2);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
 	}
 
 	IEnumerator startClose(){
@@ -74,7 +74,7 @@ public class csSelPetPanel : MonoBehaviour {
 		m_bIsOpenMove = false;
 		tp.Play(false);
 
-		Singleton<csCommonData>.Instance.playSound(2);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
 	}
 
 	public void OnClickClose(){
@@ -83,7 +83,7 @@ public class csSelPetPanel : MonoBehaviour {
 		// has none to close.
 		if(infoPanel != null) infoPanel.closeInfo();
 
-		Singleton<csCommonData>.Instance.playSound(1);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 	}
 
 	/// <summary>

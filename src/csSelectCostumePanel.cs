@@ -156,18 +156,18 @@ public class csSelectCostumePanel : MonoBehaviour
 		m_bIsOpenMove = true;
 		tp.Play(true);
 		
-		Singleton<csCommonData>.Instance.playSound(2);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
 	}
 	
 	IEnumerator startClose()
 	{
-		Singleton<csCommonData>.Instance.playSound(1);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 		yield return new WaitForEndOfFrame();
 		menuMgr.restoreBg();
 		m_bIsOpenMove = false;
 		tp.Play(false);
 		
-		Singleton<csCommonData>.Instance.playSound(2);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
 	}
 	
 	/// <summary>
@@ -178,7 +178,7 @@ public class csSelectCostumePanel : MonoBehaviour
 	{
 		StartCoroutine(startClose());
 		if (infoPanel != null) infoPanel.closeInfo();
-		Singleton<csCommonData>.Instance.playSound(1);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 	}
 	/// <summary>
 	/// Tween finish callback. After opening it moves the scroll mask into place and creates the

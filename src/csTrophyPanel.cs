@@ -59,7 +59,7 @@ public class csTrophyPanel : MonoBehaviour {
 		m_bIsOpenMove = true;
 		tp.Play(true);
 
-		Singleton<csCommonData>.Instance.playSound(2);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
 	}
 
 	IEnumerator startClose() {
@@ -68,7 +68,7 @@ public class csTrophyPanel : MonoBehaviour {
 		m_bIsOpenMove = false;
 		tp.Play(false);
 
-		Singleton<csCommonData>.Instance.playSound(2);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_OPENPOPUP);
 	}
 
 	/// <summary>
@@ -83,7 +83,7 @@ public class csTrophyPanel : MonoBehaviour {
 	}
 	
 	public void OnClickClose() {
-		Singleton<csCommonData>.Instance.playSound(1);
+		Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
 		
 		StartCoroutine( startClose() );
 	}

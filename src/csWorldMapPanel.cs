@@ -16,7 +16,7 @@ public class csWorldMapPanel : MonoBehaviour
 
     public void OnClickClose()
     {
-        Singleton<csCommonData>.Instance.playSound(1);
+        Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
         _ts.Play(false);
         isOpen = false;
     }
@@ -44,7 +44,7 @@ public class csWorldMapPanel : MonoBehaviour
         isOpen = true;
         // Activate before playing, since a tween on an inactive object never updates.
         this.gameObject.SetActive(true);
-        Singleton<csCommonData>.Instance.playSound(1);
+        Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_CLICKSMASHBUTTON);
         _ts.Play(true);
     }
 

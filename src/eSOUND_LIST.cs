@@ -3,7 +3,7 @@
 /// </summary>
 public enum eSOUND_LIST
 {
-	// The loading screen's doors (csLoading) play the same sound, as id 6.
+	// The loading screen's doors (csLoading) play the same sound.
 	SOUND_DOOR = 6,
 	SOUND_RESULT = 24,
 	SOUND_RECORD = 25,
