@@ -153,7 +153,7 @@ public class MissionPanel : MonoBehaviour{
 			_sliderProgress[i].sliderValue = (float)Singleton<csCommonData>.Instance.myData.missionData.missionCompletCount[i]/
 				(float)Singleton<csCommonData>.Instance.myData.missionData.missionCount[i];
 			// Kinds 0, 2 and 9 always show a fixed "0 / 1" instead of the real counts.
-			if(missionKind==0 || missionKind==2 || missionKind==9)
+			if(missionKind==(int)MissionData.KIND.FLOOR_COUNT || missionKind==(int)MissionData.KIND.NOT_HIT_COUNT || missionKind==(int)MissionData.KIND.MAX_COMBO_COUNT)
 			{
 				_labelProgress[i].text = "0 / 1";
 			}else{
