@@ -107,8 +107,8 @@ public class csHeroInfoPanel : MonoBehaviour {
 	/// Child objects are switched one by one as well as the button itself.
 	/// </summary>
 	public void activeButton(UIImageButton button, bool isActive){
-		int arrow = button.transform.childCount;
-		for(int i = 0; i < arrow; i++){
+		int count = button.transform.childCount;
+		for(int i = 0; i < count; i++){
 			button.transform.GetChild(i).gameObject.active = isActive;
 		}
 		button.gameObject.active = isActive;
@@ -118,8 +118,8 @@ public class csHeroInfoPanel : MonoBehaviour {
 	/// Children are toggled the same way before the slider itself.
 	/// </summary>
 	public void activeLvSlider(bool isActive){
-		int arrow = slider_lv.transform.childCount;
-		for(int i = 0; i < arrow; i++){
+		int count = slider_lv.transform.childCount;
+		for(int i = 0; i < count; i++){
 			slider_lv.transform.GetChild(i).gameObject.active = isActive;
 		}
 		slider_lv.gameObject.active = isActive;
