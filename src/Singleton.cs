@@ -23,7 +23,7 @@ where T : MonoBehaviour
             if (_instance == null)
             {
                 // An instance already in the scene takes priority over making a new one.
-                _instance = (T)(Object)FindObjectOfType (typeof(T));
+                _instance = (T)FindObjectOfType (typeof(T));
                 if (_instance == null)
                 {
                     // The type name serves as the GameObject name, so an existing object with that
