@@ -76,7 +76,7 @@ public class csInfoPanel : MonoBehaviour
                 // The sound plays once per forward run, at frame 12.
                 if(script.frame==12 && m_bIsPlayOnSound==false)
                 {
-                    Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_TOUCHPET);
+                    Singleton<csCommonData>.Instance.playSound(3);
                     m_bIsPlayOnSound = true;
                 }
             }

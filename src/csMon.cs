@@ -118,7 +118,7 @@ public class csMon : MonoBehaviour {
                     obj.transform.GetComponent<csUIMgr>().countingKillMon(m_bIsGuardMon, transform);
                 }
 
-                Singleton<csCommonData>.Instance.playSound((int)csCommonData.SOUND_ID.SOUND_TOUCHPET);
+                Singleton<csCommonData>.Instance.playSound(3);
             }
 			
 			if(state == MONSTATE.IDLE)

@@ -16,7 +16,7 @@ public class csPetIcon : MonoBehaviour {
 	void OnPress(bool isPressed) {
         // Only presses on a real pet other than the focused one are handled, so re-tapping the
         // focused pet plays no sound.
-        if (isPressed == true && m_iPetIndex <= csCommonData.HERO_PETNUM && selPetPanel.m_iFocus != m_iPetIndex) {
+        if (isPressed == true && m_iPetIndex < 24 && selPetPanel.m_iFocus != m_iPetIndex) {
             
             selPetPanel.clickPetIcon(index, this.transform.localPosition);
             Singleton<csCommonData>.Instance.playSound(4);
@@ -28,7 +28,7 @@ public class csPetIcon : MonoBehaviour {
         // Page 2, slot 3 gives pet index 8 * 2 + 3 = 19.
         m_iPetIndex = 8 * selPetPanel.current_page + index;
 
-        if (m_iPetIndex > csCommonData.HERO_PETNUM) {
+        if (m_iPetIndex >= 24) {
             sprite_bg.spriteName = "icon_bg2";
             sprite_bg.MakePixelPerfect();
 

@@ -21,7 +21,7 @@ public class csPetInfoPanel : MonoBehaviour {
         m_iPetIndex = index;
 
         // Indices 24 and up have no data, so the board is left unchanged.
-        if (m_iPetIndex > csCommonData.HERO_PETNUM) return;
+        if (m_iPetIndex >= 24) return;
 
         petCon.gameObject.active = false;
         label_petName.text = Singleton<csCommonData>.Instance.PetString["pName" + m_iPetIndex];
